@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AutoHide : MonoBehaviour {
+
+    public float hideTime = 4f;
+
+    void OnEnable()
+    {
+        Invoke("Hdie", hideTime);
+    }
+
+    void Hdie()
+    {
+        gameObject.SetActive(false);
+    }
+
+}

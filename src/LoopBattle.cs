@@ -1,0 +1,12 @@
+/*
+ * Serializable looped-battle record holding a string ID and an integer weight.
+ */
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LoopBattle
+{
+    public string ID;
+    public int weight;
+}
