@@ -1,5 +1,4 @@
 using UnityEngine;
-using ItemConst;
 public class AdditionCollider : PropBaseCollider
 {
     public override void Awake()

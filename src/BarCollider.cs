@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using DG.Tweening;
-using PathologicalGames;
 
 public class BarCollider : PropBaseCollider
 {
@@ -55,7 +54,7 @@ public class BarCollider : PropBaseCollider
     {
         for (int i = 0; i < GameController._instance.mapRoot.BaseColliders.Count; i++)
         {
-            if (GameController._instance.mapRoot.BaseColliders[i].colliderType == ColliderType.Square && GameController._instance.mapRoot.BaseColliders[i].gameObject.activeSelf && !GameController._instance.mapRoot.BaseColliders[i].isDestory)
+            if (GameController._instance.mapRoot.BaseColliders[i].colliderType == ColliderType.Chunk && GameController._instance.mapRoot.BaseColliders[i].gameObject.activeSelf && !GameController._instance.mapRoot.BaseColliders[i].isDestory)
             {
                     // This sound plays once for every live square checked, whether or not that
                     // square lies in the bar's line.

@@ -9,9 +9,10 @@ using UnityEngine;
 
 public enum ColliderType
 {
-    Square,
+    Chunk,
     Point,
     Prop,
+    Wall,
     PropComposite
 }
 
@@ -174,7 +175,7 @@ public class BaseCollider : MonoBehaviour
     /// </summary>
     public virtual void OnRaycast(int atk)
     {
-        if (colliderType == ColliderType.Square)
+        if (colliderType == ColliderType.Chunk)
         {
             Debug.LogError("Work");
         }

@@ -18,6 +18,8 @@ public enum ColliderSquareType
 {
     Normal,
     Boom,
+    AddBallNorMal,
+    TextFixation,
     fixation,
     switchFixation
 }

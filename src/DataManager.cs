@@ -172,6 +172,7 @@ public class DataManager : MonoBehaviour {
             mGameData.first = true;
             mGameData.DBPlayerData = new JsonObject();
             mGameData.DBPlayerData.Add("CurrentGems", 100);
+            mGameData.CurrentGems = 100;
             mGameData.DBPlayerData.Add("SignInTimer", string.Empty);
             mGameData.DBPlayerData.Add("CurrentSignInTimes", 0);
             mGameData.DBPlayerData.Add("CurrentBallPerfabs", 0);

@@ -6,10 +6,10 @@ using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 
 
-public class GameController : MonoBehaviour
+public class GameController : Singleton<GameController>
 {
     #region Singleton
-    public static GameController _instance;
+    public static int uiBall = 1;                                       //奖励提示框的格数
     public ShakeCamera shakeCamera;                                     //震动控制器
     #endregion
 

@@ -14,7 +14,7 @@ public class SwitchChunkCollider : ChunkCollider
 
     public override void Awake()
     {
-        squareType = ColliderSquareType.Switch;
+        squareType = ColliderSquareType.AddBallNorMal;
         base.Awake();
         sp1 = mSprite.transform.Find("lSprite").GetComponent<SpriteRenderer>();
         animator = mSprite.GetComponent<Animator>();
@@ -41,7 +41,7 @@ public class SwitchChunkCollider : ChunkCollider
     public override void initChunk(int score)
     {
         base.initChunk(score);
-        squareType = ColliderSquareType.Switch;
+        squareType = ColliderSquareType.AddBallNorMal;
     }
 
     public override void ResetChunk()

@@ -483,7 +483,7 @@ public class UISettlement : BaseView
             BaseCollider m_BaseCollider = GameController._instance.mapRoot.BaseColliders[i];
             m_BaseCollider.isDestory = false;
             //方块
-            if (m_BaseCollider.colliderType == ColliderType.ChunkCollider)
+            if (m_BaseCollider.colliderType == ColliderType.Chunk)
             {
                 ChunkCollider tep = (m_BaseCollider as ChunkCollider);
                 if (tep.isDiamond)

@@ -1,0 +1,8 @@
+public enum GameModel
+{
+    UILevel,
+    LevelBattle,
+    H_Battle,
+    C_Battle,
+    Loop
+}

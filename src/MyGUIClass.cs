@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MyGUIClass : MonoBehaviour
+{
+    public Font font;
+    public Material FontMater;
+}

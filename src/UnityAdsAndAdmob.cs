@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+//广告入口：激励视频走Unity Ads（AdShow），插屏、横幅等强制广告走安卓端的广告网络
+public class UnityAdsAndAdmob : MonoBehaviour
+{
+    public static UnityAdsAndAdmob _ins;
+
+    void Awake()
+    {
+        _ins = this;
+    }
+
+    //已购买去广告
+    static bool NoAds
+    {
+        get { return PlayerPrefs.GetInt("NoAds") == 1; }
+    }
+
+    static void CallActivity(string method)
+    {
+        if (NoAds)
+        {
+            return;
+        }
+        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call(method);
+    }
+
+    public static void ShowUnityAd(Action finished, Action skipped, Action failed, Action then)
+    {
+        AdShow.ShowAd(finished, skipped, failed, then);
+    }
+
+    //可关闭的Unity Ads视频
+    public static void ShowUnityAdClose(Action finished, Action skipped, Action failed, Action then)
+    {
+        if (NoAds || !Advertisement.IsReady("video"))
+        {
+            return;
+        }
+        ShowOptions options = new ShowOptions();
+        options.resultCallback = result =>
+        {
+            Action a = result == ShowResult.Finished ? finished : result == ShowResult.Skipped ? skipped : failed;
+            if (a != null) a();
+            if (then != null) then();
+        };
+        Advertisement.Show("video", options);
+    }
+
+    public static void ShowBanner()
+    {
+        CallActivity("ShowBanner");
+    }
+
+    public static void ShowInterstitial()
+    {
+        CallActivity("ShowInterstitial");
+    }
+
+    public static void ShowCommon()
+    {
+        CallActivity("ShowCommon");
+    }
+
+    public void ShowAdmob()
+    {
+        CallActivity("ShowAdmob");
+    }
+
+    public void OpenAdmob()
+    {
+        CallActivity("OpenAdmob");
+    }
+
+    public void LoadADS()
+    {
+        CallActivity("LoadADS");
+    }
+
+    //Unity Ads未就绪时才播另一网络的激励视频（调用方同时调用了ShowUnityAd）；这里没有另一网络，回报0
+    public void ShowRewardVedio(Action<int> result)
+    {
+        if (!Advertisement.IsReady("rewardedVideo") && result != null)
+        {
+            result(0);
+        }
+    }
+
+    public static void NoAdsForPanel()
+    {
+        GameController._instance.purchaser.DoIapPurchase(9, state =>
+        {
+            if (state == 1)
+            {
+                NoADSSeting();
+            }
+        });
+    }
+
+    public static void NoADSSeting()
+    {
+        PlayerPrefs.SetInt("NoAds", 1);
+    }
+}

@@ -1,0 +1,6 @@
+public enum mAnimationStatue
+{
+    PlayForward,
+    Stop,
+    PlayBack
+}
