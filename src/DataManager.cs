@@ -22,7 +22,7 @@ public class DataManager : MonoBehaviour {
             if (mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString()).GetInt("ScoreStar") < mGameData.successStars)
             {
                 jg["ScoreStar"] = mGameData.successStars;
-                _levelItems[mGameData.currentLevel].starCount = mGameData.successStars;
+                _levelItems[mGameData.currentLevel - 1].starCount = mGameData.successStars;
             }
         }
         else

@@ -161,7 +161,8 @@ namespace UnityEngine
                 e.k = c.Shape(out e.p, out e.h);
                 all.Add(e);
             }
-            var obstacles = all.FindAll(e => !e.dyn && e.k != 0 && !e.c.isTrigger);
+            // Balls never hit each other (the game keeps them on one layer that does not collide with itself).
+            var obstacles = all.FindAll(e => e.rb == null && e.k != 0 && !e.c.isTrigger);
             var paths = new Dictionary<Rigidbody2D, List<Vector2>>();
             foreach (var rb in bodies)
             {
