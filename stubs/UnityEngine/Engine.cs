@@ -106,23 +106,24 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             RunStarts();
+            var behaviours = LiveBehaviours();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
-                foreach (var b in LiveBehaviours()) if (b.live && b.started) Call(b, "FixedUpdate");
+                foreach (var b in behaviours) if (b.live && b.started) Call(b, "FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
                 Time.inFixedStep = false;
             }
-            foreach (var b in LiveBehaviours()) if (b.live && b.started) Call(b, "Update");
+            foreach (var b in behaviours) if (b.live && b.started) Call(b, "Update");
             foreach (var p in invokes.Where(p => p.at <= Time.time).ToList())
             {
                 invokes.Remove(p);
                 if (p.owner && p.owner.gameObject.activeInHierarchy) Call(p.owner, p.method);
             }
             StepCoroutines(false);
-            foreach (var b in LiveBehaviours()) if (b.live && b.started) Call(b, "LateUpdate");
+            foreach (var b in behaviours) if (b.live && b.started) Call(b, "LateUpdate");
             StepCoroutines(true);
             foreach (var d in doomed.Where(d => d.Value <= Time.time).ToList()) { doomed.Remove(d); DestroyNow(d.Key); }
             Input.EndFrame();
