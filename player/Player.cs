@@ -50,7 +50,7 @@ public static class Player
             case "": case "#": return "";
             case "click": { var r = Click(arg); Engine.Frame(); return r; }
             case "down": EventSystem.PointerDown(Point(arg)); Engine.Frame(); return "";
-            case "move": EventSystem.PointerMove(Point(arg)); Engine.Frame(); return "";
+            case "move": Move(Point(arg)); Engine.Frame(); return "";
             case "up": EventSystem.PointerUp(Input.mousePosition); Engine.Frame(); return "";
             case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); return "";
             case "show": return Show();
@@ -67,6 +67,14 @@ public static class Player
         return new Vector2(p[0], p[1]);
     }
 
+    // A finger's drag: the pointer passes through the points on the way (a drag event per 100 pixels at most).
+    static void Move(Vector2 to)
+    {
+        Vector2 from = Input.mousePosition;
+        int steps = Math.Max(1, Mathf.CeilToInt(Vector2.Distance(from, to) / 100f));
+        for (int i = 1; i <= steps; i++) EventSystem.PointerMove(Vector2.Lerp(from, to, (float)i / steps));
+    }
+
     static string Click(string arg)
     {
         GameObject target = null;
@@ -78,8 +86,9 @@ public static class Player
         else target = UIRoot.Find(arg)?.gameObject;
         if (target == null || !target.activeInHierarchy) return "nothing to tap at " + arg;
         var button = target.GetComponent<Selectable>();
+        var dead = button != null && (!button.enabled || !button.interactable);
         EventSystem.Tap(target);
-        return button != null && (!button.enabled || !button.interactable) ? arg + " does not respond" : "";
+        return dead ? arg + " does not respond" : "";
     }
 
     static IEnumerable<Selectable> Buttons()
@@ -108,21 +117,18 @@ public static class Player
         {
             if (!panel.gameObject.activeSelf) continue;
             sb.AppendLine("== " + panel.name);
-            Transform lastRow = null;
+            bool grid = false;
             foreach (var go in Engine.AllActive().Where(g => g.transform.IsChildOf(panel)))
             {
                 var text = go.GetComponent<Text>();
                 var button = go.GetComponent<Button>();
                 var path = PathOf(go.transform, panel);
-                if (button != null && path.Contains("(Clone)"))
+                if (button != null && path.Contains("(Clone)") && go.transform.GetComponentInParent<ScrollRect>() != null)
                 {
-                    var row = go.transform.parent.parent;
-                    if (row != lastRow) sb.Append(lastRow == null ? "  " : "\n  ");
-                    lastRow = row;
-                    sb.Append("[" + Label(button) + (button.enabled && button.interactable ? "] " : " locked] "));
+                    if (!grid) sb.Append(Grid(go.transform.GetComponentInParent<ScrollRect>()));
+                    grid = true;
                     continue;
                 }
-                if (lastRow != null && (button != null || text != null && text.text != "" && go.transform.GetComponentInParent<Button>() == null)) { sb.AppendLine(); lastRow = null; }
                 if (text != null && text.text != "" && go.transform.GetComponentInParent<Button>() == null)
                     sb.AppendLine("  " + path + ": " + text.text);
                 if (button != null)
@@ -139,18 +145,32 @@ public static class Player
         {
             sb.AppendLine("== board (column,row points kind)");
             foreach (var b in blocks)
-                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0},{1} {2} {3}", Mathf.RoundToInt(b.transform.localPosition.x),
-                    Mathf.RoundToInt(b.transform.localPosition.y), b is ChunkCollider c ? c.Score.ToString() : "-", b.name));
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0},{1} {2} {3}{4}", Mathf.RoundToInt(b.transform.localPosition.x),
+                    Mathf.RoundToInt(b.transform.localPosition.y), b is ChunkCollider c ? c.Score.ToString() : "-", b.name,
+                    (b is SwitchChunkCollider { isClosed: true } || b is FixationSwitchCollider { isClosed: true } ? " closed" : "") + (b is ChunkCollider { isDiamond: true } ? " diamond" : "")));
+            if (map.transform.Find("Dangerous").gameObject.activeSelf) sb.AppendLine("  danger warning");
             var balls = map.shootGun.Balllist.Where(x => x).ToList();
             sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  balls {0}, flying {1}", balls.Count,
                 UnityEngine.Object.FindObjectsOfType<RigdiBall>().Count(r => r.BallRigidbody.velocity.sqrMagnitude > 0)));
         }
-        if (lastRowOpen(sb)) sb.AppendLine();
         sb.AppendLine("score " + mGameData.CurrentScore + ", stars " + mGameData.TotalScore + ", gems " + mGameData.CurrentGems + (mGameData.OnBattle ? ", in battle" : ""));
         return sb.ToString();
     }
 
-    static bool lastRowOpen(StringBuilder sb) { return sb.Length > 0 && sb[sb.Length - 1] != '\n'; }
+    // The level grid as the screen shows it: the rows the scroll view lets through, top down, a line each.
+    static string Grid(ScrollRect scroll)
+    {
+        var view = (RectTransform)scroll.transform;
+        var sb = new StringBuilder();
+        foreach (var row in scroll.content.Cast<Transform>().OrderByDescending(r => r.position.y))
+        {
+            float reach = (view.sizeDelta.y * view.lossyScale.y + ((RectTransform)row).sizeDelta.y * row.lossyScale.y) / 2f - 0.01f;
+            var buttons = row.GetComponentsInChildren<Button>(false);
+            if (Math.Abs(row.position.y - view.position.y) < reach && buttons.Length > 0)
+                sb.AppendLine("  " + string.Join(" ", buttons.Select(b => "[" + Label(b) + (b.enabled && b.interactable ? "]" : " locked]"))));
+        }
+        return sb.ToString();
+    }
 
     public static int Main(string[] args)
     {

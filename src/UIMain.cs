@@ -441,7 +441,7 @@ public class UIMain:BaseView{
     {
 
         SoundManager.Instance.PlaySoundAudio("Click");
-        switch (mGameData.CurrentSignInTimes)
+        switch (mGameData.CurrentSignInTimes % 7)
         {
             case 0:
                 mGameData.CurrentGems += 50;
@@ -471,7 +471,7 @@ public class UIMain:BaseView{
                 mGameData.CurrentGems += 400;
                 DataManager.AddPropNum(0, 1);
                 DataManager.AddPropNum(2, 1);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 350, 1, 1);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400, 1, 1);
                 break;
 
         }
@@ -662,7 +662,7 @@ public class UIMain:BaseView{
 
     void CheckVedio(int temp, int index)
     {
-        switch (temp)
+        switch (temp % 7)
         {
             case 0:
                 mGameData.CurrentGems += 50 * index;
@@ -692,7 +692,7 @@ public class UIMain:BaseView{
                 mGameData.CurrentGems += 400 * index;
                 DataManager.AddPropNum(0, index);
                 DataManager.AddPropNum(2, index);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 350 * index, index, index);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
                 break;
 
         }

@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI scrolling and layout (not the real engine): ScrollRect moved by drags,
-// a one-column GridLayoutGroup, and an inert ContentSizeFitter.
+// Stand-in for Unity's UnityEngine.UI scrolling and layout (not the real engine): ScrollRect moved by drags
+// (clamped: the content, its rect taken from its pivot, keeps covering the view), a one-column GridLayoutGroup,
+// and an inert ContentSizeFitter.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -21,15 +22,22 @@ namespace UnityEngine.UI
                 var v = transform as RectTransform;
                 if (content == null || v == null) return Vector2.zero;
                 Vector3 cs = content.lossyScale, vs = v.lossyScale, cp = content.position, vp = v.position;
-                return new Vector2(Norm(cp.x, content.sizeDelta.x * cs.x, vp.x, v.sizeDelta.x * vs.x),
-                    Norm(cp.y, content.sizeDelta.y * cs.y, vp.y, v.sizeDelta.y * vs.y));
+                return new Vector2(Norm(cp.x, content.sizeDelta.x * cs.x, content.pivot.x, vp.x, v.sizeDelta.x * vs.x),
+                    Norm(cp.y, content.sizeDelta.y * cs.y, content.pivot.y, vp.y, v.sizeDelta.y * vs.y));
             }
         }
 
-        static float Norm(float cPos, float cSize, float vPos, float vSize)
+        static float Norm(float cPos, float cSize, float pivot, float vPos, float vSize)
         {
             float hidden = cSize - vSize;
-            return Math.Abs(hidden) < 1e-6f ? 0f : ((vPos - vSize / 2f) - (cPos - cSize / 2f)) / hidden;
+            return Math.Abs(hidden) < 1e-6f ? 0f : ((vPos - vSize / 2f) - (cPos - pivot * cSize)) / hidden;
+        }
+
+        // How far the content (pos, size, pivot) must move to cover the view (centre, size); a smaller one keeps to the top (right).
+        static float Fit(float pos, float size, float pivot, float vPos, float vSize)
+        {
+            float top = pos + (1f - pivot) * size, bottom = top - size, vTop = vPos + vSize / 2f;
+            return size <= vSize || top < vTop ? vTop - top : Math.Min(0f, vTop - vSize - bottom);
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
@@ -45,6 +53,14 @@ namespace UnityEngine.UI
             float dx = horizontal && s.x != 0f ? eventData.delta.x * k / s.x : 0f;
             float dy = vertical && s.y != 0f ? eventData.delta.y * k / s.y : 0f;
             content.localPosition += new Vector3(dx, dy, 0f);
+            var v = transform as RectTransform;
+            if (v != null)
+            {
+                Vector3 lv = content.parent != null ? content.parent.InverseTransformPoint(v.position) : v.position, ls = content.localScale;
+                Vector3 vs = new Vector3(v.sizeDelta.x * v.lossyScale.x / s.x, v.sizeDelta.y * v.lossyScale.y / s.y, 0f);
+                content.localPosition += new Vector3(horizontal ? Fit(content.localPosition.x, content.sizeDelta.x * ls.x, content.pivot.x, lv.x, vs.x) : 0f,
+                    vertical ? Fit(content.localPosition.y, content.sizeDelta.y * ls.y, content.pivot.y, lv.y, vs.y) : 0f, 0f);
+            }
             onValueChanged.Invoke(normalizedPosition);
         }
     }
