@@ -40,6 +40,16 @@ public class UIShopPanel : BaseView
         }
     }
 
+    //道具钻石不足时直接打开：显示钻石商店页与当前钻石（开局预建面板时数据未加载）
+    public override void OnEnter()
+    {
+        base.OnEnter();
+        if (mGameData.currentLanguageDic != null)
+        {
+            ShowShopOrBallPanel(0);
+        }
+    }
+
     //0 商店页，1 小球页
     public void ShowShopOrBallPanel(int index)
     {
