@@ -781,6 +781,7 @@ public class MapRoot : MonoBehaviour
             isVictory = false;           
             mGameData.OnBattle = false;            
             GameController._instance.mapRoot.HideAnim();
+            GameController._instance.OpenUISettlement();
             PanelManager.instance.uiSettlement.ShowFailPlane();
             return;
         }
@@ -1057,7 +1058,6 @@ public class MapRoot : MonoBehaviour
         {
             return;
         }
-        mGameData.CurrentGems -= 200;
         //销毁一行
         for (int i = 0; i < _baseColliders.Count; i++)
         {
@@ -1087,7 +1087,7 @@ public class MapRoot : MonoBehaviour
         if (mGameData.currentPlusCount > 0)
         {
             count = mGameData.currentPlusCount;
-            if (mGameData.DBJdata.GetJsonObject(DataManager._levelItems[mGameData.awardBallLevel]._LevelID.ToString()).GetInt("ScoreStar") != 0)//已经三星通关
+            if (mGameData.DBJdata.GetJsonObject(DataManager._levelItems[mGameData.awardBallLevel - 1]._LevelID.ToString()).GetInt("ScoreStar") != 0)//已经三星通关
             {
                 mGameData.currentPlusCount = 0;
                 PanelManager.instance._UISetting.vedioButton.interactable = true;

@@ -141,6 +141,7 @@ public class UISettlement : BaseView
         faillevelTitle = transform.Find("FailPlane/LevelTitle").GetComponent<Text>();
         Time.timeScale = 1;
         isResult = false;
+        GameController._instance.mapRoot.CountReborn = 1;
         if (currentDown == 1)
         {
             mGameData.CurrentScore = 0;
