@@ -98,6 +98,10 @@ public class UILevelHorizontal : MonoBehaviour
 			{
 				this._ItemArray[i]._LevelID = i + 1 + currentRow * this._Itemcount;
 			}
+			else
+			{
+				this._ItemArray[i]._LevelID = 0;
+			}
 			if (this._ItemArray[i]._LevelID < 1 || this._ItemArray[i]._LevelID > Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				this._ItemArray[i].DontShow();
