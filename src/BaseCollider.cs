@@ -171,7 +171,7 @@ public class BaseCollider : MonoBehaviour
     }
 
     /// <summary>
-    /// Objects that take hits override this; the base only logs for Square-type objects.
+    /// Objects that take hits override this; the base only logs for Chunk-type objects (the blocks).
     /// </summary>
     public virtual void OnRaycast(int atk)
     {
