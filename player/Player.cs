@@ -134,7 +134,7 @@ public static class Player
                 if (button != null)
                     sb.AppendLine("  [" + (Label(button) ?? go.name) + "] " + path + (button.enabled && button.interactable ? "" : " (locked)"));
                 var slider = go.GetComponent<Slider>();
-                if (slider != null) sb.AppendLine("  " + PathOf(go.transform, panel) + " = " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+                if (slider != null) sb.AppendLine("  " + path + " = " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             }
         }
         var map = GameController._instance.mapRoot;

@@ -20,19 +20,15 @@ namespace UnityEngine.Advertisements
 
         public static bool isInitialized { get; private set; }
 
-        // The placement shown last (null if none).
-        public static string LastShown { get; private set; }
+        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 
-        public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
+        public static bool IsReady(string placementId) { return isInitialized; }
 
-        public static bool IsReady(string placementId = null) { return isInitialized; }
-
-        public static void Show(string placementId = null, ShowOptions options = null)
+        public static void Show(string placementId, ShowOptions options)
         {
-            LastShown = placementId;
             options?.resultCallback?.Invoke(isInitialized ? NextResult : ShowResult.Failed);
         }
 
-        internal static void ResetState() { NextResult = ShowResult.Finished; isInitialized = false; LastShown = null; }
+        internal static void ResetState() { NextResult = ShowResult.Finished; isInitialized = false; }
     }
 }

@@ -5,11 +5,11 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className) { this.className = className; }
 
         public T GetStatic<T>(string fieldName)
         {
@@ -32,8 +32,6 @@ namespace UnityEngine
             if (target != null) target.SendMessage(methodName, json);
             else Debug.Log("AndroidJavaObject: no receiver object " + receiver);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

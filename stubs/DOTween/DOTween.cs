@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, OutBounce }
+    public enum Ease { OutQuad, OutBounce }
 
     public abstract class Tween
     {
@@ -35,7 +35,6 @@ namespace DG.Tweening
         {
             switch (e)
             {
-                case Ease.Linear: return t;
                 case Ease.OutBounce:
                     if (t < 1f / 2.75f) return 7.5625f * t * t;
                     if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
@@ -71,8 +70,8 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-            => DOTween.Add(new Tweener(target, endValue, duration, false, snapping));
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+            => DOTween.Add(new Tweener(target, endValue, duration, false, false));
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
             => DOTween.Add(new Tweener(target, new Vector3(0f, endValue, 0f), duration, true, snapping));

@@ -17,12 +17,5 @@ namespace UnityEngine
         public Vector3 size { get; set; }
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
     }
 }

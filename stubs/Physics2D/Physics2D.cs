@@ -23,7 +23,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger, usedByComposite;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -58,7 +57,7 @@ namespace UnityEngine
 
         internal override int Shape(out Vector2 c, out Vector2 h)
         {
-            c = transform.TransformPoint(offset);
+            c = transform.position;
             Vector3 s = transform.lossyScale;
             h = new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
             if (((int)Math.Round(transform.eulerAngles.z / 90f) & 1) == 1) h = new Vector2(h.y, h.x);
@@ -72,7 +71,7 @@ namespace UnityEngine
 
         internal override int Shape(out Vector2 c, out Vector2 h)
         {
-            c = transform.TransformPoint(offset);
+            c = transform.position;
             Vector3 s = transform.lossyScale;
             float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             h = new Vector2(r, r);
@@ -92,15 +91,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public Rigidbody2D rigidbody { get; }
         public ContactPoint2D[] contacts { get; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
 
         internal Collision2D(Collider2D other, Vector2 point, Vector2 normal)
         {
             collider = other;
-            rigidbody = other.attachedRigidbody;
             contacts = new[] { new ContactPoint2D(point, normal) };
         }
     }
@@ -110,13 +105,10 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Vector2 point { get; }
         public Vector2 normal { get; }
-        public float distance { get; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
 
-        internal RaycastHit2D(Collider2D c, Vector2 point, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D c, Vector2 point, Vector2 normal)
         {
-            collider = c; this.point = point; this.normal = normal; this.distance = distance;
+            collider = c; this.point = point; this.normal = normal;
         }
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -124,7 +116,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static bool queriesStartInColliders = true, queriesHitTriggers = true;
+        public static bool queriesStartInColliders = true;
 
         const float Skin = 1e-4f, Touching = 1e-5f, Miss = 2f;
         static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>();
@@ -137,7 +129,7 @@ namespace UnityEngine
         internal static void ResetState()
         {
             overlapping.Clear();
-            queriesStartInColliders = queriesHitTriggers = true;
+            queriesStartInColliders = true;
         }
 
         static bool Live(Collider2D c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
@@ -340,7 +332,7 @@ namespace UnityEngine
         static IEnumerable<Collider2D> Query(int layerMask)
         {
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
-                if (Live(c) && ((1 << c.gameObject.layer) & layerMask) != 0 && (queriesHitTriggers || !c.isTrigger))
+                if (Live(c) && ((1 << c.gameObject.layer) & layerMask) != 0)
                     yield return c;
         }
 
@@ -363,7 +355,7 @@ namespace UnityEngine
                 }
                 else if (k == 2) { t = RayCircle(p, d, h.x); n = (p + d * t).normalized; }
                 else t = Slab(p, d, h, out float t0, out _, out n) && t0 >= 0 && t0 <= 1 ? t0 : Miss;
-                if (t < bt) { bt = t; best = new RaycastHit2D(c, origin + d * t, n, t * d.magnitude); }
+                if (t < bt) { bt = t; best = new RaycastHit2D(c, origin + d * t, n); }
             }
             return best;
         }

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
@@ -16,7 +16,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata
@@ -89,7 +88,6 @@ namespace UnityEngine.Purchasing
         {
             Product p = new Product { availableToPurchase = true };
             p.definition.id = id;
-            p.definition.type = type;
             products.all.Add(p);
             return this;
         }
@@ -112,7 +110,6 @@ namespace UnityEngine.Purchasing
     class Store : IStoreController, IExtensionProvider, IAppleExtensions
     {
         readonly IStoreListener listener;
-        Action<Product> deferred;
 
         internal Store(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
 
@@ -133,7 +130,7 @@ namespace UnityEngine.Purchasing
 
         public void RestoreTransactions(Action<bool> callback) { callback?.Invoke(false); }
 
-        public void RegisterPurchaseDeferredListener(Action<Product> callback) { deferred = callback; }
+        public void RegisterPurchaseDeferredListener(Action<Product> callback) { }
     }
 }
 

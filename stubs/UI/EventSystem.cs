@@ -11,9 +11,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public class BaseEventData
     {
@@ -25,7 +23,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -34,15 +31,12 @@ namespace UnityEngine.EventSystems
     }
 
     // Plain shape of the real component: one event per pointer callback, set by views as persistent calls.
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
-        public TriggerEvent onPointerDown = new TriggerEvent(), onPointerUp = new TriggerEvent(),
-            onBeginDrag = new TriggerEvent(), onEndDrag = new TriggerEvent();
+        public TriggerEvent onPointerDown = new TriggerEvent(), onPointerUp = new TriggerEvent();
         public virtual void OnPointerDown(PointerEventData eventData) { onPointerDown.Invoke(eventData); }
         public virtual void OnPointerUp(PointerEventData eventData) { onPointerUp.Invoke(eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { onBeginDrag.Invoke(eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { onEndDrag.Invoke(eventData); }
     }
 
     // One pointer (mouse or first finger), in screen pixels. The hit is the last object in depth-first
@@ -54,20 +48,20 @@ namespace UnityEngine.EventSystems
     {
         static GameObject hit, dragTarget;
         static bool pressed, dragging;
-        static Vector2 pressPos, lastPos;
+        static Vector2 lastPos;
 
         internal static void ResetState()
         {
             hit = dragTarget = null;
             pressed = dragging = false;
-            pressPos = lastPos = Vector2.zero;
+            lastPos = Vector2.zero;
         }
 
         public static void PointerDown(Vector2 screen)
         {
             Input.SimulateMouse(screen, true);
             pressed = true; dragging = false; dragTarget = null;
-            pressPos = lastPos = screen;
+            lastPos = screen;
             hit = Raycast(screen);
             if (hit != null) Execute<IPointerDownHandler>(hit, Data(screen, Vector2.zero), (h, d) => h.OnPointerDown(d));
         }
@@ -90,7 +84,6 @@ namespace UnityEngine.EventSystems
             if (hit != null)
             {
                 Execute<IPointerUpHandler>(hit, data, (h, d) => h.OnPointerUp(d));
-                if (dragging && dragTarget != null) Send<IEndDragHandler>(dragTarget, data, (h, d) => h.OnEndDrag(d));
                 if (!dragging) Execute<IPointerClickHandler>(hit, data, (h, d) => h.OnPointerClick(d));
             }
             hit = dragTarget = null;
@@ -102,7 +95,6 @@ namespace UnityEngine.EventSystems
         {
             Camera cam = Camera.main;
             var data = Data(cam != null ? (Vector2)cam.WorldToScreenPoint(target.transform.position) : Vector2.zero, Vector2.zero);
-            data.pressPosition = data.position;
             Send<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
             Send<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
             Send<IPointerClickHandler>(target, data, (h, d) => h.OnPointerClick(d));
@@ -118,16 +110,14 @@ namespace UnityEngine.EventSystems
             {
                 dragging = true;
                 for (Transform t = hit.transform; t != null && dragTarget == null; t = t.parent)
-                    if (Handlers<IBeginDragHandler>(t.gameObject).Count + Handlers<IDragHandler>(t.gameObject).Count + Handlers<IEndDragHandler>(t.gameObject).Count > 0)
-                        dragTarget = t.gameObject;
-                if (dragTarget != null) Send<IBeginDragHandler>(dragTarget, data, (h, d) => h.OnBeginDrag(d));
+                    if (Handlers<IDragHandler>(t.gameObject).Count > 0) dragTarget = t.gameObject;
             }
             if (dragTarget != null) Send<IDragHandler>(dragTarget, data, (h, d) => h.OnDrag(d));
         }
 
         static PointerEventData Data(Vector2 pos, Vector2 delta)
         {
-            return new PointerEventData(null) { position = pos, delta = delta, pressPosition = pressPos };
+            return new PointerEventData(null) { position = pos, delta = delta };
         }
 
         static List<T> Handlers<T>(GameObject go) where T : class

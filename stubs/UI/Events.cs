@@ -27,7 +27,6 @@ namespace UnityEngine.Events
         }
 
         protected void AddCall(Delegate d) { if (d != null) calls.Add(d); }
-        protected void RemoveCall(Delegate d) { calls.Remove(d); }
         public void RemoveAllListeners() { calls.Clear(); }
 
         // Persistent calls first, then runtime listeners (a copy, so listeners may change the list).
@@ -62,7 +61,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { InvokeAll(false, null, d => ((UnityAction)d)()); }
     }
 
@@ -70,7 +68,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { InvokeAll(true, arg0, d => ((UnityAction<T0>)d)(arg0)); }
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
@@ -39,9 +39,6 @@ namespace UnityEngine.UI
             float top = pos + (1f - pivot) * size, bottom = top - size, vTop = vPos + vSize / 2f;
             return size <= vSize || top < vTop ? vTop - top : Math.Min(0f, vTop - vSize - bottom);
         }
-
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
 
         // Screen pixels -> world units (orthographic camera) -> the content parent's local units.
         public virtual void OnDrag(PointerEventData eventData)

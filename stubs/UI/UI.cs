@@ -16,7 +16,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -28,23 +27,19 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color disabledColor;
+        public float colorMultiplier;
     }
 
-    public struct SpriteState
-    {
-        public Sprite highlightedSprite, pressedSprite, disabledSprite;
-    }
+    public struct SpriteState { }
 
     public class Selectable : UIBehaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { ColorTint, SpriteSwap }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors;
         public SpriteState spriteState;
-        public virtual bool IsInteractable() { return interactable; }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -54,7 +49,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
+            if (IsActive() && interactable) onClick.Invoke();
         }
     }
 
@@ -84,7 +79,7 @@ namespace UnityEngine.UI
         {
             var rt = transform as RectTransform;
             Camera cam = Camera.main;
-            if (!IsActive() || !IsInteractable() || rt == null || cam == null) return;
+            if (!IsActive() || !interactable || rt == null || cam == null) return;
             float w = rt.sizeDelta.x * rt.lossyScale.x;
             if (w == 0f) return;
             float x = cam.ScreenToWorldPoint(new Vector3(eventData.position.x, eventData.position.y, 0f)).x;

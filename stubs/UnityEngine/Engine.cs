@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static List<GameObject> roots = new List<GameObject>();
         internal static List<Pending> invokes = new List<Pending>();
         static List<Coroutine> coroutines = new List<Coroutine>();
-        static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+        internal static List<Object> doomed = new List<Object>();
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccumulator;
         internal static string sceneName = "";
@@ -125,7 +125,8 @@ namespace UnityEngine
             StepCoroutines(false);
             foreach (var b in behaviours) if (b.live && b.started) Call(b, "LateUpdate");
             StepCoroutines(true);
-            foreach (var d in doomed.Where(d => d.Value <= Time.time).ToList()) { doomed.Remove(d); DestroyNow(d.Key); }
+            var due = doomed.ToList(); doomed.Clear();
+            foreach (var d in due) DestroyNow(d);
             Input.EndFrame();
         }
 
@@ -189,13 +190,10 @@ namespace UnityEngine
                 if (y is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
                 else if (y is WaitForEndOfFrame) co.endOfFrame = true;
                 else if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-                else if (y is Coroutine) { }
                 return;
             }
             co.done = true;
         }
-
-        internal static void ScheduleDestroy(Object obj, float t) { doomed.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -222,9 +220,8 @@ namespace UnityEngine
         }
 
         // Instantiate: clone the hierarchy, copy serialized fields with references into the copy remapped.
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
-            if (original is ScriptableAsset) return original;
             var srcGo = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<object, object>();
             var copy = CloneObject(srcGo, map);
@@ -232,14 +229,7 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
             var t = copy.transform;
-            if (parent != null)
-            {
-                t._parent = parent; parent.children.Add(t);
-                if (worldStays && position == null)
-                {
-                    t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation;
-                }
-            }
+            if (parent != null) { t._parent = parent; parent.children.Add(t); }
             else roots.Add(copy);
             if (position != null) t.position = position.Value;
             if (rotation != null) t.rotation = rotation.Value;
@@ -334,7 +324,4 @@ namespace UnityEngine
             return copy;
         }
     }
-
-    // Assets that Instantiate hands back unchanged (none of the scripts clone them).
-    public class ScriptableAsset : Object { }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
             set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else _name = value; }
         }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
         public override int GetHashCode() { return id; }
@@ -34,18 +33,12 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        { return (T)Engine.Clone(original, parent, worldPositionStays, null, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        { return (T)Engine.Clone(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        { return (T)Engine.Clone(original, parent, true, position, rotation); }
+        { return (T)Engine.Clone(original, null, position, rotation); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.doomed.Add(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -54,10 +47,7 @@ namespace UnityEngine
             foreach (var go in Engine.AllActive()) foreach (var c in go.components) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -68,11 +58,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types) : this(name, true)
-        {
-            foreach (var t in types) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -109,12 +95,9 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default(T); }
         public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -138,13 +121,11 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null)
         {
             if (destroyed) return;
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour || c is Behaviour) Engine.Call(c, methodName, value);
+                if (c is Behaviour) Engine.Call(c, methodName, value);
         }
 
         public static GameObject Find(string name)
@@ -160,12 +141,9 @@ namespace UnityEngine
         [NonSerialized] GameObject go;
         public GameObject gameObject { get { return go; } internal set { go = value; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
+        public string tag { get { return go.tag; } }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>()
         {
@@ -190,12 +168,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Time.time + time }); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(p => p.owner == this); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(p => p.owner == this && p.method == methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Coroutine : YieldInstruction
@@ -217,13 +190,12 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return _parent; } set { SetParent(value); } }
         public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public void SetAsLastSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Add(this); } }
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
@@ -237,11 +209,8 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
         public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public Vector3 TransformPoint(Vector3 p)
@@ -291,7 +260,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }

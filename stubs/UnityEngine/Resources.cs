@@ -57,7 +57,6 @@ namespace UnityEngine
             return cache[file] = o;
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
@@ -65,16 +64,16 @@ namespace UnityEngine
             var dir = Dir(slash < 0 ? "" : path.Substring(0, slash));
             var name = path.Substring(slash + 1);
             var file = Files(dir, Kind(type)).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
-            if (file == null) return null;
-            var asset = Asset(file);
-            if (asset is GameObject go && type != typeof(GameObject) && type != typeof(Object)) return (Object)View.Pick(go, type);
-            return asset;
+            return file == null ? null : As(Asset(file), type);
         }
+
+        // A view is handed back as its root object or the component asked for.
+        static Object As(Object asset, Type type) { return asset is GameObject go ? (Object)View.Pick(go, type) : asset; }
 
         public static Object[] LoadAll(string path) { return Files(Dir(path), null).Select(Asset).ToArray(); }
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return Files(Dir(path), Kind(typeof(T))).Select(Asset).Select(a => a is GameObject go && typeof(T) != typeof(GameObject) ? (T)View.Pick(go, typeof(T)) : (T)a).Where(a => a != null).ToArray();
+            return Files(Dir(path), Kind(typeof(T))).Select(f => (T)As(Asset(f), typeof(T))).Where(a => a != null).ToArray();
         }
     }
 
@@ -84,14 +83,13 @@ namespace UnityEngine
         public string text { get; }
     }
     public class Sprite : Object { }
-    public class Texture2D : Object { }
-    public class AudioClip : Object { public float length { get { return 0; } } }
+    public class AudioClip : Object { }
     public class Font : Object { }
     public class Material : Object { public Color color = Color.white; }
     public class RuntimeAnimatorController : Object { }
     public class AnimatorOverrideController : RuntimeAnimatorController { public RuntimeAnimatorController runtimeAnimatorController; }
     public class AnimationClip : Object { }
-    public class AnimationEvent { public string functionName; public float time; }
+    public class AnimationEvent { }
 
     // Kept in a JSON file whose path is a setting, written on Save() and when the game quits.
     public static class PlayerPrefs
@@ -113,16 +111,10 @@ namespace UnityEngine
         static void Put(string key, object value) { Data[key] = JsonSerializer.SerializeToElement(value); }
         public static void SetString(string key, string value) { Put(key, value); }
         public static void SetInt(string key, int value) { Put(key, value); }
-        public static void SetFloat(string key, float value) { Put(key, value); }
         public static string GetString(string key, string defaultValue = "")
         { return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0)
         { return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0)
-        { return Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue; }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); }
-        public static void DeleteAll() { Data.Clear(); }
         public static void Save()
         {
             var dir = Path.GetDirectoryName(Path.GetFullPath(FilePath));

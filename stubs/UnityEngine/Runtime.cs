@@ -9,24 +9,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scaledDelta, unscaledDelta;
+        static float scaledDelta;
         internal static bool inFixedStep;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
         public static float smoothDeltaTime { get { return scaledDelta; } }
-        public static float unscaledDeltaTime { get { return unscaledDelta; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
 
         internal static void Advance(float dt)
         {
-            unscaledDelta = dt; scaledDelta = dt * timeScale;
-            time += scaledDelta; unscaledTime += dt; frameCount++;
+            scaledDelta = dt * timeScale;
+            time += scaledDelta;
         }
-        internal static void ResetState() { timeScale = 1; time = unscaledTime = scaledDelta = unscaledDelta = 0; frameCount = 0; inFixedStep = false; }
+        internal static void ResetState() { timeScale = 1; time = scaledDelta = 0; inFixedStep = false; }
     }
 
     public static class Input
@@ -34,10 +30,8 @@ namespace UnityEngine
         static bool held, down, up;
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
 
         // The player's pointer: press, drag and lift at screen pixels (origin bottom-left).
         public static void SimulateMouse(Vector2 screen, bool pressed)
@@ -57,7 +51,6 @@ namespace UnityEngine
     {
         public static int width = 1080, height = 1920;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public class Camera : Behaviour
@@ -87,29 +80,23 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer, OSXEditor, WindowsEditor, LinuxEditor }
+    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static bool isPlaying { get { return true; } }
-        public static bool quitRequested;
-        public static void Quit() { quitRequested = true; }
     }
 
     public static class QualitySettings { public static int vSyncCount = 1; }
 
     public static class Debug
     {
-        public static bool enabled = true;
-        static void Write(string kind, object message) { if (enabled) Console.Error.WriteLine(kind + message); }
+        static void Write(string kind, object message) { Console.Error.WriteLine(kind + message); }
         public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
     }
 
     public class Renderer : Component
@@ -118,18 +105,16 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public Material material { get { return material_ ?? (material_ = new Material()); } set { material_ = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
     public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 p) { points[index] = p; }
         public Vector3 GetPosition(int index) { return points[index]; }
     }
-    public class TextMesh : Component { public string text = ""; public Color color = Color.white; public float characterSize = 1; public int fontSize; }
+    public class TextMesh : Component { public string text = ""; public Color color = Color.white; public float characterSize = 1; }
 
     public class Animator : Behaviour
     {
@@ -150,11 +135,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public string played;
-        public bool loop, mute;
-        public float volume = 1;
         public bool isPlaying { get { return false; } }
         public void Play() { if (enabled && clip != null) played = clip.name; }
-        public void Stop() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
