@@ -24,7 +24,12 @@ public class UnityAdsAndAdmob : MonoBehaviour
         {
             return;
         }
-        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call(method);
+        Activity().Call(method);
+    }
+
+    static AndroidJavaObject Activity()
+    {
+        return new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
     }
 
     public static void ShowUnityAd(Action finished, Action skipped, Action failed, Action then)
@@ -79,12 +84,25 @@ public class UnityAdsAndAdmob : MonoBehaviour
         CallActivity("LoadADS");
     }
 
-    //Unity Ads未就绪时才播另一网络的激励视频（调用方同时调用了ShowUnityAd）；这里没有另一网络，回报0
+    private Action<int> rewardResult;
+
+    //Unity Ads未就绪时才播另一网络的激励视频（调用方同时调用了ShowUnityAd），结果由安卓端回调OnRewardVedio
     public void ShowRewardVedio(Action<int> result)
     {
-        if (!Advertisement.IsReady("rewardedVideo") && result != null)
+        if (Advertisement.IsReady("rewardedVideo"))
         {
-            result(0);
+            return;
+        }
+        rewardResult = result;
+        Activity().Call("ShowRewardVedio");
+    }
+
+    //安卓端激励视频的结果：1 看完，0 未看完
+    void OnRewardVedio(string state)
+    {
+        if (rewardResult != null)
+        {
+            rewardResult(int.Parse(state));
         }
     }
 

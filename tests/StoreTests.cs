@@ -119,4 +119,18 @@ public class StoreTests
         }
         finally { Advertisement.NextResult = ShowResult.Finished; }
     }
+
+    [Fact]
+    public void RewardVideo_OtherNetworkPaysOnlyWhenUnityAdsIsNotReady()
+    {
+        using var play = new Play();
+        // Unity Ads not ready (its stand-in forgets Initialize): the activity's rewarded video answers instead
+        typeof(Advertisement).GetMethod("ResetState", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
+        play.Do("click UIMain/TopPlane/BG/LoginGifts", "click UIMain/SignInPlane/BG/VedioButton");
+        Assert.Equal(200, mGameData.CurrentGems);
+        Advertisement.Initialize("0", false);
+        int reported = 0;
+        UnityAdsAndAdmob._ins.ShowRewardVedio(state => reported++);
+        Assert.Equal(0, reported);
+    }
 }

@@ -20,17 +20,19 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
-            if (methodName != "InitGamekeyValue")
+            if (methodName != "InitGamekeyValue" && methodName != "ShowRewardVedio")
             {
                 Debug.Log("AndroidJavaObject: " + className + "." + methodName + " does nothing here");
                 return;
             }
-            // The activity answers with its settings file, sent to the receiver object's method of the same name.
+            // The activity answers by a message to the receiver object: its settings file for InitGamekeyValue,
+            // and for its rewarded video the result the plain ad stand-in gives ("1" watched, "0" not).
             string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "activity.json"));
             string receiver = global::SimpleJson.SimpleJson.DeserializeObject<global::SimpleJson.JsonObject>(json).GetString("receiver");
             GameObject target = GameObject.Find(receiver);
-            if (target != null) target.SendMessage(methodName, json);
-            else Debug.Log("AndroidJavaObject: no receiver object " + receiver);
+            if (target == null) Debug.Log("AndroidJavaObject: no receiver object " + receiver);
+            else if (methodName == "InitGamekeyValue") target.SendMessage(methodName, json);
+            else target.SendMessage("OnRewardVedio", Advertisements.Advertisement.NextResult == Advertisements.ShowResult.Finished ? "1" : "0");
         }
     }
 
