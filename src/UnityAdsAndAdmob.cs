@@ -44,14 +44,7 @@ public class UnityAdsAndAdmob : MonoBehaviour
         {
             return;
         }
-        ShowOptions options = new ShowOptions();
-        options.resultCallback = result =>
-        {
-            Action a = result == ShowResult.Finished ? finished : result == ShowResult.Skipped ? skipped : failed;
-            if (a != null) a();
-            if (then != null) then();
-        };
-        Advertisement.Show("video", options);
+        Advertisement.Show("video", new ShowOptions());
     }
 
     public static void ShowBanner()

@@ -125,7 +125,7 @@ public class BattleTests
             var row = Map._baseColliders.OfType<ChunkCollider>().Where(b => b.Pos_y == 9).ToList();
             int points = row.Sum(b => b.Score);
             var bar = Map._baseColliders.OfType<BarCollider>().Single();
-            bar.SendMessage("OnTriggerEnter2D", Map.shootGun.Balllist[0]._CircleTrigger);
+            bar.gameObject.SendMessage("OnTriggerEnter2D", Map.shootGun.Balllist[0]._CircleTrigger);
             Assert.Equal(points - row.Count, row.Sum(b => b.Score));
             Assert.Equal(23, Block(4, 10).Score);
             play.Do("down 475 700", "wait 0.1", "up");
@@ -133,7 +133,7 @@ public class BattleTests
             for (int i = 0; i < 90; i++)
             {
                 Engine.Frame();
-                most = Mathf.Max(most, Object.FindObjectsOfType<RigdiBall>().Length);
+                most = System.Math.Max(most, Object.FindObjectsOfType<RigdiBall>().Length);
             }
             Assert.True(most > 46);
             var s = play.Do("wait 14", "show");

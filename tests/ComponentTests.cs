@@ -41,7 +41,7 @@ public class ComponentTests
         mGameData.hasDropPoint = true;
         mGameData.BallNum = 5;
         var up = Ball(2f, 3f, Vector2.up);
-        var down = Ball(1f, 1.5f, Vector2.down);
+        var down = Ball(1f, 1.5f, new Vector2(0, -1));
         play.Do("wait 3");
         Assert.Equal(points - 1, block.Score);
         Assert.True(up.BallDir.y < 0);

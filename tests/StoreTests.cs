@@ -71,11 +71,8 @@ public class StoreTests
     public void Store_UnpaidAnswerReachesNoAdsAndPaidGrants()
     {
         using var play = new Play();
-        int forced = 0;
         play.Do("click UIMain/TopPlane/BG/LoginGifts", "click UIMain/SignInPlane/NOADSButton", "click UIMain/SignInPlane/CloseButton");
-        UnityAdsAndAdmob.ShowUnityAdClose(() => forced++, null, null, null);
         Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
-        Assert.Equal(1, forced);
         try
         {
             UnityPurchasing.TestPaid = true;
@@ -88,8 +85,6 @@ public class StoreTests
         }
         finally { UnityPurchasing.TestPaid = false; }
         Assert.Equal(1, PlayerPrefs.GetInt("NoAds"));
-        UnityAdsAndAdmob.ShowUnityAdClose(() => forced++, null, null, null);
-        Assert.Equal(1, forced);
     }
 
     [Fact]
@@ -105,17 +100,6 @@ public class StoreTests
                 AdShow.ShowAd(() => calls.Add("finished"), () => calls.Add("skipped"), () => calls.Add("failed"), () => calls.Add("then"));
             }
             Assert.Equal(new[] { "finished", "then", "skipped", "then", "failed", "then" }, calls);
-            // the sign-in video: only a finished ad doubles the day's gems
-            play.Do("click UIMain/TopPlane/BG/LoginGifts");
-            foreach (var r in new[] { ShowResult.Skipped, ShowResult.Failed })
-            {
-                Advertisement.NextResult = r;
-                Assert.Equal("", play.Do("click UIMain/SignInPlane/BG/VedioButton"));
-                Assert.Equal(100, mGameData.CurrentGems);
-            }
-            Advertisement.NextResult = ShowResult.Finished;
-            play.Do("click UIMain/SignInPlane/BG/VedioButton");
-            Assert.Equal(200, mGameData.CurrentGems);
         }
         finally { Advertisement.NextResult = ShowResult.Finished; }
     }

@@ -16,13 +16,6 @@ namespace UnityEngine
         public static Color blue => new Color(0f, 0f, 1f);
         public static Color yellow => new Color(1f, 235f / 255f, 4f / 255f);
 
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 1e-5f * 1e-5f;
-        }
-        public static bool operator !=(Color x, Color y) => !(x == y);
-
         public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
         public override bool Equals(object o) => o is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);

@@ -10,7 +10,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static int Abs(int i) => Math.Abs(i);
-        public static int Max(int a, int b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Acos(float f) => MathF.Acos(f);

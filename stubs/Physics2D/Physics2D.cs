@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     public class Rigidbody2D : Component
     {
@@ -110,8 +110,6 @@ namespace UnityEngine
         {
             collider = c; this.point = point; this.normal = normal;
         }
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D

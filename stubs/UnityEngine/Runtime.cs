@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime services (not the real engine): Time, Input, Camera, Screen, Application,
-// Debug, the scene name, renderers, Animator and AudioSource (they record what was played; nothing is
-// drawn or heard), attributes and IMGUI.
+// Debug, the scene name, renderers, Animator (it records the state played; nothing is drawn), AudioSource
+// (nothing is heard), attributes and IMGUI.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Color backgroundColor;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -134,9 +133,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public string played;
         public bool isPlaying { get { return false; } }
-        public void Play() { if (enabled && clip != null) played = clip.name; }
+        public void Play() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
