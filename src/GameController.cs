@@ -76,6 +76,11 @@ public class GameController : Singleton<GameController>
         pm.CloseCurrentPanel();
         #endregion
 
+        #region 产生暂停面板  并且关闭此界面 方便后面触发调用
+        OpenUISetting();
+        pm.CloseCurrentPanel();
+        #endregion
+
         #region 产生无尽模式结算面板  并且关闭此界面 方便后面触发调用
         OpenUILoopResult();
         pm.CloseCurrentPanel();

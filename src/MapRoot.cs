@@ -638,6 +638,7 @@ public class MapRoot : MonoBehaviour
                             GameController._instance.OpenUILoopResult();
                             PanelManager.instance.uILoopResult.ShowRebornPanel();
                         }
+                        break;
                     }
                 }
             }
@@ -1423,6 +1424,11 @@ public class MapRoot : MonoBehaviour
         for (int i = 0; i < mGameData.loopBattleDic.Count; i++)
         {
             totalNum += mGameData.loopBattleDic["Loop_" + i].weight;
+        }
+        maxNum = 0;
+        foreach (int weight in mGameData.loopDurabilityDic.Values)
+        {
+            maxNum += weight;
         }
         for (int i = 0; i < 11; i++)
         {

@@ -336,7 +336,7 @@ public class UIBattle : BaseView
             if (mGameData.DBPropNums["2"] == 0)
             {
                 destroyImage.gameObject.SetActive(true);
-                destroyText.text = 300.ToString();
+                destroyText.text = 200.ToString();
             }
             else
             {

@@ -127,7 +127,7 @@ public class UIH_BattleResult : BaseView
 				this.ShowResultGiftType(4);
 				GameController._instance.mLogicScheduler.Schedule(delegate()
 				{
-					this.ShowGiftItem(4, 10, 6);
+					this.ShowGiftItem(4, 10, 8);
 				}, 0.8f, string.Empty);
 				this.giftItems[4].text = (this.giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount).ToString();
 				this.giftItems[10].text = this.giftInfo.rewardCount[1].ToString();
@@ -141,7 +141,7 @@ public class UIH_BattleResult : BaseView
 				this.ShowResultGiftType(3);
 				GameController._instance.mLogicScheduler.Schedule(delegate()
 				{
-					this.ShowGiftItem(3, 7, 20);
+					this.ShowGiftItem(3, 9, 20);
 				}, 0.8f, string.Empty);
 				this.giftItems[3].text = (this.giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount).ToString();
 				this.giftItems[9].text = this.giftInfo.rewardCount[1].ToString();
@@ -154,7 +154,7 @@ public class UIH_BattleResult : BaseView
 				this.ShowResultGiftType(2);
 				GameController._instance.mLogicScheduler.Schedule(delegate()
 				{
-					this.ShowGiftItem(2, 20, 20);
+					this.ShowGiftItem(2, 8, 20);
 				}, 0.8f, string.Empty);
 				this.giftItems[2].text = (this.giftInfo.rewardCount[0] + GameController._instance.mapRoot.diamondCount).ToString();
 				this.giftItems[8].text = this.giftInfo.rewardCount[1].ToString();

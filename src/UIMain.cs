@@ -235,6 +235,7 @@ public class UIMain:BaseView{
         ShowH_Ball();//展示挑战
         PanelManager.instance.uIH_Battle.ShowH_BattleGift();
         GameController._instance.mapRoot.ShowDiamond();
+        GameController._instance.mapRoot._IsDie = false;
 
     }
 

@@ -85,14 +85,15 @@ public class UISettlement : BaseView
         UnityAdsAndAdmob.ShowUnityAd(() =>
         {
             mGameData.currentPlusCount += 5;
+            mGameData.awardLevel = mGameData.currentLevel;
             successVedioButton.interactable = false;
             failVedioButton.interactable = false;
             for (int i = 0; i < PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems.Count; i++)
             {
                 if (mGameData.currentLevel == PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i]._LevelID)
                 {
-                    if (PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount > 0)
-                        mGameData.awardBallLevel = mGameData.currentLevel + 1;
+                    if (DataManager._levelItems[mGameData.currentLevel - 1].starCount > 0)
+                        mGameData.awardLevel = mGameData.currentLevel + 1;
                 }
                 else
                 {
@@ -113,12 +114,13 @@ public class UISettlement : BaseView
             {
 
                 mGameData.currentPlusCount += 5;
+                mGameData.awardLevel = mGameData.currentLevel;
                 for (int i = 0; i < PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems.Count; i++)
                 {
                     if (mGameData.currentLevel == PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i]._LevelID)
                     {
-                        if (PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount > 0)
-                            mGameData.awardBallLevel = mGameData.currentLevel + 1;
+                        if (DataManager._levelItems[mGameData.currentLevel - 1].starCount > 0)
+                            mGameData.awardLevel = mGameData.currentLevel + 1;
                     }
                     else
                     {

@@ -57,9 +57,13 @@ public class BattleTests
         s = play.Do(Prop + "Fixation", "show");
         Assert.Equal(5, s.Split('\n').Count(l => l.Contains(",0 0 FixationSquare(Clone)")));
         Assert.Equal(400, mGameData.CurrentGems);
-        // mid-volley the drop-down row button: 300 gems, then the shop
+        // mid-volley the drop-down row button: the last owned one (the bar then shows its own price), 300 gems, then the shop
+        mGameData.DBPropNums["2"] = 1;
         play.Do("down 300 1300", "up", "click UIBattle/BottomPlane/BG/DropDown/Destroy");
         Assert.Null(Block(0, 9));
+        Assert.Equal(400, mGameData.CurrentGems);
+        Assert.Contains("[200] BottomPlane/BG/BottomProp/Prop/Destroy", play.Do("wait 8", "show"));
+        play.Do("down 300 1300", "up", "click UIBattle/BottomPlane/BG/DropDown/Destroy");
         Assert.Equal(100, mGameData.CurrentGems);
         Assert.Contains("== UIShopPlane", play.Do("click UIBattle/BottomPlane/BG/DropDown/Destroy", "show"));
         Assert.Equal(0f, Time.timeScale);

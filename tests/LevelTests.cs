@@ -94,11 +94,13 @@ public class LevelTests
         Assert.Equal(stars, Lit(result.star));
         Assert.Equal(stars, mGameData.DBJdata.GetJsonObject("1").GetInt("ScoreStar"));
 
-        s = play.Do("click UISettlement/SuccessPlane/NextLevel", "wait 1", "show");
+        // the video's +5 balls go to the next level
+        s = play.Do("click UISettlement/SuccessPlane/ViedioPBall", "click UIAwardTip/Button", "click UISettlement/SuccessPlane/NextLevel", "wait 1", "show");
         Assert.DoesNotContain("== UISettlement", s);
         Assert.Equal(2, mGameData.currentLevel);
         Assert.Contains("4,8 3 Square", s);
         Assert.Contains("in battle", play.Do(OK, "show"));
+        Assert.Equal(mGameData.initballNum + 5, Gun.Balllist.Count);
 
         play.Do("quit");
         play.Restart();
@@ -134,9 +136,11 @@ public class LevelTests
         Assert.Contains("Reborn/BG/Title: Continue?", s);
         Assert.Contains("FailPlane/LevelTitle: Level failed", play.Do("click UISettlement/Reborn/BG/RejectButton", "wait 0.5", "show"));
 
-        s = play.Do("click UISettlement/FailPlane/ReStart", "wait 0.5", Yes, "wait 1", "show");
+        // the video's +5 balls go to the restarted level
+        s = play.Do("click UISettlement/FailPlane/ViedioPBall", "click UIAwardTip/Button", "click UISettlement/FailPlane/ReStart", "wait 0.5", Yes, "wait 1", "show");
         Assert.Contains("0,10 5 Square", s);
         play.Do(OK);
+        Assert.Equal(mGameData.initballNum + 5, Gun.Balllist.Count);
         s = Rounds(play, 7);
         Assert.Contains("Continue?", s);
         Assert.Contains("FailPlane/LevelTitle: Level failed", play.Do("wait 11", "show"));   // the offer runs out
@@ -264,6 +268,7 @@ public class LevelTests
             s = Rounds(play, 7);
             Assert.Contains("FailPlane/LevelTitle: Level failed", s);
             Assert.DoesNotContain("Continue?", s);
+            Assert.Equal(2, File.ReadAllLines(play.Log).Count(l => l == "FailLevel(Level-1)"));   // once a loss, not once a block
         }
         using (var play = new Play())
         {

@@ -64,7 +64,7 @@ public class MenuTests
         play.Do(Gift, Sign, Ok, "click UIMain/SignInPlane/CloseButton", "click \"1\"", "wait 1", "click UIBattle/PerviewPlane/Perview/BG/Button");
         foreach (var aim in new[] { "700 1200", "600 1200", "540 780" }) play.Do("down " + aim, "up", "wait 6");
         play.Do("click UISettlement/SuccessPlane/Home", "wait 1", "click UIMain/BottonPlane/BG/LOOP", "wait 1");
-        for (int i = 0; i < 30 && !play.Do("show").Contains("== UILoopResult"); i++) play.Do("down 100 1000", "up", "wait 4");
+        for (int i = 0; i < 100 && !play.Do("show").Contains("== UILoopResult"); i++) play.Do("down 100 1000", "up", "wait 4");
         play.Do("click UILoopResult/Reborn/BG/RejectButton", "wait 1", "click UILoopResult/CloseButton", "wait 1", "click UIMain/TopPlane/BG/Setting", "click UIMain/SettingPlane/Language", "click UIMain/LanguageSelect/CNButton");
         int gems = mGameData.CurrentGems, best = mGameData.MaxScore;
         Assert.True(best > 0 && mGameData.TotalScore > 0);

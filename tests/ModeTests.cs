@@ -81,6 +81,9 @@ public class ModeTests
         int best = mGameData.MaxScore;
 
         Assert.StartsWith("== UIMain", play.Do("click UILoopResult/CloseButton", "wait 1", "show"));
+        // the challenge after this game over can be aimed
+        s = play.Do("click UIMain/BottonPlane/BG/H_BALL", "wait 1", "click UIH_Battle/PerviewPlane/Button", "wait 0.5", "down 700 1200", "up", "wait 0.5", "show");
+        Assert.Matches("balls 100, flying [1-9]", s);
         play.Do("quit");
         play.Restart();
         s = play.Do("click UIMain/BottonPlane/BG/LOOP", "wait 1", "show");
@@ -96,11 +99,11 @@ public class ModeTests
         var panel = PanelManager.instance.uIH_BattleResult;
         var judge = typeof(UIH_BattleResult).GetMethod("JudgeGiftTypeByScore", Any);
         GameController._instance.mapRoot.diamondCount = 0;
-        // score, gems, then props 0..2 (config/Reward)
+        // score, gems, then props 0..2 (config/Reward), then the counts the panel shows
         int[][] tiers =
         {
-            new[] { 799, 0, 0, 0, 0 }, new[] { 800, 20, 0, 0, 0 }, new[] { 3000, 50, 0, 0, 0 },
-            new[] { 8000, 80, 1, 0, 0 }, new[] { 12000, 120, 0, 2, 0 }, new[] { 15000, 200, 2, 0, 2 },
+            new[] { 799, 0, 0, 0, 0 }, new[] { 800, 20, 0, 0, 0, 20 }, new[] { 3000, 50, 0, 0, 0, 50 },
+            new[] { 8000, 80, 1, 0, 0, 80, 1 }, new[] { 12000, 120, 0, 2, 0, 120, 2 }, new[] { 15000, 200, 2, 0, 2, 200, 2, 2 },
         };
         foreach (var t in tiers)
         {
@@ -112,6 +115,8 @@ public class ModeTests
             Assert.Equal(gems + t[1], mGameData.CurrentGems);
             for (int i = 0; i < 3; i++) Assert.Equal(props[i] + t[2 + i], mGameData.DBPropNums[i.ToString()]);
             Assert.Equal(t[0] >= 800, mGameData.isAward);
+            play.Do("wait 1");
+            Assert.Equal(t.Skip(5), panel.giftItems.Where(g => g.transform.parent.gameObject.activeSelf).Select(g => int.Parse(g.text)));
         }
         Assert.Matches("Gift/Time: 23:59:59|Gift/Time: [0-9]{2}:[0-9]{2}", play.Do("show"));
 
@@ -185,11 +190,20 @@ public class ModeTests
                 if (row[x] is ChunkCollider chunk) Assert.InRange(chunk.Score, 35, 100);
             }
         }
+        // points from the round: high durability (1.3-2 times the round) by its weight in config/LoopDurability, else low (0.7-1.2)
         mGameData.loopBattleDic["Loop_12"].weight = 0;
         mGameData.loopBattleDic["Loop_1"].weight = 1000000;
-        map.CurrenNum = 0;
-        int n = map.BaseColliders.Count;
-        map.CreateLoopPatternBlock();
-        Assert.All(map.BaseColliders.Skip(n), c => Assert.Equal(1, ((ChunkCollider)c).Score));
+        int n = map.BaseColliders.Count, high = 0;
+        for (int r = 0; r < 40; r++)
+        {
+            map.CurrenNum = 99;
+            map.CreateLoopPatternBlock();
+        }
+        foreach (ChunkCollider c in map.BaseColliders.Skip(n))
+        {
+            Assert.True(c.Score >= 130 || c.Score >= 70 && c.Score <= 120, "points " + c.Score);
+            if (c.Score >= 130) high++;
+        }
+        Assert.InRange(high, 60, 130);   // about 21% of 440
     }
 }
