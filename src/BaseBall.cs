@@ -232,9 +232,9 @@ public class BaseBall : MonoBehaviour
             Debug.DrawRay(Origin, DirectionVec2, Color.blue);
             // The layer mask argument limits which layers these rays can hit.
             RaycastHit2D hit = Physics2D.Raycast(Origin, ray.direction, LengthOfRay, 5632);
-            // While nothing is tracked, only the ray at index 1 acts; hits on the other rays are
-            // ignored here.
-            if (hit.collider != null && totalCollider.Equals(mcollider))
+            // While nothing is tracked, the ray at index 1 acts here; hits on the other rays are
+            // handled below, as for any collider not handled last.
+            if (hit.collider != null && totalCollider.Equals(mcollider) && i == 1)
             {
 				if(i==1){
                     totalCollider = hit.collider;
@@ -297,10 +297,10 @@ public class BaseBall : MonoBehaviour
 
                     hit.collider.gameObject.SendMessage("OnRaycast", atk);
                     // An exact straight-up or straight-left heading is tilted by taking 0.2° off
-                    // the x and y Euler angles, and the heading is then read back again.
+                    // the z Euler angle, and the heading is then read back again.
                     if (DirectionVec2 == Vector2.up || DirectionVec2 == Vector2.left)
                     {
-                        transform.localRotation = Quaternion.Euler(rot - new Vector3(0.2f,0.2f,0));
+                        transform.localRotation = Quaternion.Euler(rot - new Vector3(0,0,0.2f));
                         DirectionVec2 = transform.TransformDirection(Vector3.up);
                     }
                     else

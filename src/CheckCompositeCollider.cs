@@ -11,6 +11,6 @@ public class CheckCompositeCollider : MonoBehaviour {
     public void CheckChunkLiftState(List<ChunkCollider> liftList)
     {
         _LiftChunkList.Clear();
-        _LiftChunkList = liftList;
+        _LiftChunkList.AddRange(liftList);
     }
 }

@@ -29,7 +29,7 @@ public class DataManager : MonoBehaviour {
         {
             JsonObject jd = new JsonObject();
             jd.Add("ID", mGameData.currentLevel);
-            jd.Add("ScoreStar", 0);
+            jd.Add("ScoreStar", mGameData.successStars);
             mGameData.DBJdata.Add(string.Empty + mGameData.currentLevel, jd);
         }
         PlayerPrefs.SetString("JdataStar", mGameData.DBJdata.ToString());

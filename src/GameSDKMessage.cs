@@ -17,10 +17,12 @@ public class GameSDKMessage : MonoBehaviour
 
     static void RequFunc(string Funcname, params object[] args)
     {
-        AndroidJavaClass JC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject JO = JC.GetStatic<AndroidJavaObject>("currentActivity");
-        // Calls the named Java method on the current activity, passing args as its parameters.
-        JO.Call(Funcname, args);
+        using (AndroidJavaClass JC = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject JO = JC.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            // Calls the named Java method on the current activity, passing args as its parameters.
+            JO.Call(Funcname, args);
+        }
     }
 
     //接受原生消息

@@ -245,6 +245,7 @@ public class MapRoot : MonoBehaviour
                 if (chunkcollider.Score <= 0)
                 {
                     dangerousSquare.Remove(dangerousSquare[i]);
+                    i--;
                 }
                 PanelManager.instance.uiSettlement.isBack = false;
             }
@@ -319,7 +320,7 @@ public class MapRoot : MonoBehaviour
             if (_baseColliders[i].colliderType == ColliderType.Chunk)
             {
                 ChunkCollider chunkBase = (_baseColliders[i] as ChunkCollider);                
-                if (chunkBase.isSquare)
+                if (chunkBase.isSquare && !chunkBase.isDiamond)
                 {
                     isCanChangeDiamond++;                    
                 }
@@ -338,7 +339,7 @@ public class MapRoot : MonoBehaviour
                 if (_baseColliders[points].colliderType == ColliderType.Chunk)
                 {
                     ChunkCollider chunkBase = (_baseColliders[points] as ChunkCollider);
-                    if (chunkBase.isSquare)
+                    if (chunkBase.isSquare && !chunkBase.isDiamond)
                     {
                         _baseColliders[points].mSprite.sprite = diamondSprite;
 
@@ -1039,12 +1040,16 @@ public class MapRoot : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < _baseColliders.Count - 1; i++)
+            minPos = 13;
+            for (int i = 0; i < _baseColliders.Count; i++)
             {
                 if (_baseColliders[i].colliderType == ColliderType.Chunk && !_baseColliders[i].isDestory)
                 {
-                    minPos = _baseColliders[i].Pos_y;
-                    if (_baseColliders[i + 1].colliderType == ColliderType.Chunk && !_baseColliders[i + 1].isDestory)
+                    if (minPos >= _baseColliders[i].Pos_y)
+                    {
+                        minPos = _baseColliders[i].Pos_y;
+                    }
+                    if (i + 1 < _baseColliders.Count && _baseColliders[i + 1].colliderType == ColliderType.Chunk && !_baseColliders[i + 1].isDestory)
                     {
                         if (minPos >= _baseColliders[i + 1].Pos_y)
                         {
@@ -1200,6 +1205,10 @@ public class MapRoot : MonoBehaviour
     /// </summary>
     private void OnRandomPropObj()
     {
+        if (v2Pos.Count <= 0)
+        {
+            return;
+        }
         int n = UnityEngine.Random.Range(0, v2Pos.Count);
         int p = UnityEngine.Random.Range(0, 2);
         GameObject go = Instantiate(barColliders[p], Vector2.zero, Quaternion.identity);
@@ -1528,10 +1537,13 @@ public class MapRoot : MonoBehaviour
             boomffect = Instantiate(boomEffectPrefab, pos, Quaternion.identity);
             boomffect.transform.SetParent(boomEffectParent.transform);
             boomffect.SetActive(true);
-            boomStack.Enqueue(boomffect);
+            GameController._instance.mLogicScheduler.Schedule(() =>
+            {
+                boomStack.Enqueue(boomffect);
+            }, 2);
         }
     }
-    public static Queue<GameObject> boomStack = new Queue<GameObject>();
+    public Queue<GameObject> boomStack = new Queue<GameObject>();
     private GameObject boomEffectPrefab;
     private GameObject boomEffectParent;
     #endregion

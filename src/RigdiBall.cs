@@ -247,7 +247,13 @@ public class RigdiBall : MonoBehaviour
             {
                 tempVect3.x = temp.point.x - 0.005f * temp.normal.x;
                 tempVect3.y = temp.point.y - 0.005f * temp.normal.y;
-                _List.AddRange(Physics2D.OverlapCircleAll(tempVect3, 0.03f, (1 << 9) + (1 << 13)));
+                foreach (Collider2D hit in Physics2D.OverlapCircleAll(tempVect3, 0.03f, (1 << 9) + (1 << 13)))
+                {
+                    if (!_List.Contains(hit))
+                    {
+                        _List.Add(hit);
+                    }
+                }
             }
 
             for (int i = 0; i < _List.Count; i++)

@@ -433,6 +433,8 @@ public class ShootGun : MonoBehaviour
                 }
                 // Undoes the auto speed-up applied during the volley.
                 Time.timeScale = 1;
+                canPlusSpeed = false;
+                timer = 8f;
                 i = 0;
                 #region 追加子弹库里的子弹
                 for (int i = 0; i < AdditionNum; i++)

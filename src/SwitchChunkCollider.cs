@@ -58,6 +58,7 @@ public class SwitchChunkCollider : ChunkCollider
         {
             base.OnRaycast(atk);
             sp1.enabled = false;
+            return;
         }
         if (isClosed)
             return;

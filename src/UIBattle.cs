@@ -287,7 +287,7 @@ public class UIBattle : BaseView
 
     public void StartScrollButton()
     {
-        if (scrollButton.value != (scrollButton.minValue + scrollButton.maxValue) / 2)
+        if (scrollButton.value != (scrollButton.minValue + scrollButton.maxValue) / 2 || scrollButton.minValue != mShootGun.sOrigin.x - 3f)
             {
                 scrollButton.minValue = mShootGun.sOrigin.x - 3f;
                 scrollButton.maxValue = mShootGun.sOrigin.x + 3f;

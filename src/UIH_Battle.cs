@@ -166,7 +166,7 @@ public class UIH_Battle : BaseView
         Jugde();
         if (mGameData.isAward)
         {
-            Timer += 0.01656651f;
+            Timer += Time.unscaledDeltaTime;
             if (Timer > 60)
             {
                 Timer = 0;
@@ -208,7 +208,7 @@ public class UIH_Battle : BaseView
             {
                 mGameData.remainHour = 23 - System.DateTime.Now.Hour + 6;
             }
-            else if (Mathf.Abs(System.DateTime.Now.Day - mGameData.OpenGiftTimeDay) == 1)
+            else if (Mathf.Abs(System.DateTime.Now.Day - mGameData.OpenGiftTimeDay) == 1 || System.DateTime.Now.AddDays(-1).Day == mGameData.OpenGiftTimeDay)
             {
                 mGameData.remainHour = 6 - System.DateTime.Now.Hour;
             }

@@ -42,6 +42,10 @@ public class UILevelHorizontal : MonoBehaviour
 		this.InitLevelItem();
 		for (int i = 0; i < this._MainPlan._AllLevelItems.Count; i++)
 		{
+			if (this._MainPlan._AllLevelItems[i]._LevelID == 0)
+			{
+				continue;
+			}
 			if (this._MainPlan._AllLevelItems[i]._LevelID == 1)
 			{
 				this._MainPlan._AllLevelItems[i].OpenLock();
@@ -82,7 +86,7 @@ public class UILevelHorizontal : MonoBehaviour
 			{
 				this._ItemArray[i].OpenLock();
 			}
-			else if (mGameData.DBJdata.GetJsonObject(this._ItemArray[i]._LevelID.ToString()).GetInt("ScoreStar") > 0)
+			else if (mGameData.DBJdata.GetJsonObject(this._ItemArray[i]._LevelID.ToString()) != null && mGameData.DBJdata.GetJsonObject(this._ItemArray[i]._LevelID.ToString()).GetInt("ScoreStar") > 0)
 			{
 				this._ItemArray[(i + 1 < this._ItemArray.Count) ? (i + 1) : (this._ItemArray.Count - 1)].OpenLock();
 			}
@@ -186,7 +190,7 @@ public class UILevelHorizontal : MonoBehaviour
 					Debug.LogError("!!!!!!!!!!");
 					JsonObject missingLevelData = new JsonObject();
 					missingLevelData.Add("ID", mGameData.currentLevel);
-					missingLevelData.Add("ScoreStar", mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString()).GetInt("ScoreStar"));
+					missingLevelData.Add("ScoreStar", 0);
 					mGameData.DBJdata.Add(string.Empty + mGameData.currentLevel, missingLevelData);
 				}
 			}

@@ -124,7 +124,7 @@ public class UILevelItem : MonoBehaviour
 		Singleton<GameController>._instance.mapRoot.OnBattle();
 		string data = Singleton<GameController>._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
 		JsonObject battleJson = SimpleJson.SimpleJson.DeserializeObject(data) as JsonObject;
-		if (battleJson.GetString("OneStart").Equals(string.Empty) || battleJson.GetString("TwoStart").Equals(string.Empty) || battleJson.GetString("ThreeStart").Equals(string.Empty))
+		if (string.IsNullOrEmpty(battleJson.GetString("OneStart")) || string.IsNullOrEmpty(battleJson.GetString("TwoStart")) || string.IsNullOrEmpty(battleJson.GetString("ThreeStart")))
 		{
 			Debug.LogError("关卡编辑器没有 记录星级信息");
 			return;

@@ -97,10 +97,10 @@ public class UILevelSelect : BaseView
 				{
 					this._CurrentRow++;
 				}
-				if (DataManager._levelItems[i].starCount == 0)
-				{
-					break;
-				}
+			}
+			if (DataManager._levelItems[i].starCount == 0)
+			{
+				break;
 			}
 		}
 		if (this._CurrentRow >= this._IntervalRowCount)
@@ -162,7 +162,7 @@ public class UILevelSelect : BaseView
 		{
 			this._ContentGroup.enabled = false;
 		}, 0.01f, string.Empty);
-		this._TotaRow = Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length / this._LevelItemCount;
+		this._TotaRow = Mathf.CeilToInt((float)Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length / this._LevelItemCount);
 		this._TotaHeight = (float)this._TotaRow * this._HorizontalHeight;
 		this._Content.sizeDelta = new Vector2(this._Content.sizeDelta.x, this._TotaHeight);
 		this._Content.anchoredPosition = new Vector2(0f, -(this._TotaHeight / 2f));

@@ -356,13 +356,13 @@ public class UILoopBattle : BaseView
         //音效
         SoundManager.Instance.PlayPorpitemAudio();
 
-        if (mGameData.DBPropNums["3"] != 0)
+        if (GameController._instance.mapRoot.pushOk && !GameController._instance.mapRoot.BaseColliders[GameController._instance.mapRoot.BaseColliders.Count - 1].isDestory)
         {
-            DataManager.CaculatingPropNum(3, 1);
-            if (GameController._instance.mapRoot.pushOk && !GameController._instance.mapRoot.BaseColliders[GameController._instance.mapRoot.BaseColliders.Count - 1].isDestory)
+            if (GameController._instance.mapRoot.BaseColliders[GameController._instance.mapRoot.BaseColliders.Count - 1].transform.localPosition.y != 12)
             {
-                if (GameController._instance.mapRoot.BaseColliders[GameController._instance.mapRoot.BaseColliders.Count - 1].transform.localPosition.y != 12)
+                if (mGameData.DBPropNums["3"] != 0)
                 {
+                    DataManager.CaculatingPropNum(3, 1);
                     GameController._instance.mapRoot.OnPushingUp(null);
 
                     if (mGameData.DBPropNums["3"] == 0)

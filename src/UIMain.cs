@@ -249,9 +249,9 @@ public class UIMain:BaseView{
         //挑战模式的星级信息需要 调用 另外的一个快捷编辑器
         string h_battleGift = GameController._instance.mapRoot.levelBuilder.GetH_BattleGiftData("Map_"+id);
         JsonObject jsonObject = SimpleJson.SimpleJson.DeserializeObject(h_battleGift) as JsonObject; //从父类 转到 自己,里面的 数据都是自己的
-        if (jsonObject.GetString("OneStart").Equals(string.Empty)||
-            jsonObject.GetString("TwoStart").Equals(string.Empty)
-            ||jsonObject.GetString("ThreeStart").Equals(string.Empty))
+        if (string.IsNullOrEmpty(jsonObject.GetString("OneStart"))||
+            string.IsNullOrEmpty(jsonObject.GetString("TwoStart"))
+            ||string.IsNullOrEmpty(jsonObject.GetString("ThreeStart")))
         {
             Debug.LogError("关卡编辑器没有 记录星级信息");
             return;

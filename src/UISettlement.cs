@@ -99,12 +99,12 @@ public class UISettlement : BaseView
                 {
                     mGameData.awardBallLevel = mGameData.currentLevel;
                 }
-                Sprite[] m_SpriteArray = new Sprite[] { addBallImage };
-                int[] m_CountArray = new int[] { 3 };
-                GameController._instance.OpenUIAwardTip(GameController.uiBall, m_SpriteArray, m_CountArray);
-                mGameData.awardBallLevel = mGameData.currentLevel;
-                mGameData.awardBallCount = 0;
             }
+            Sprite[] m_SpriteArray = new Sprite[] { addBallImage };
+            int[] m_CountArray = new int[] { 3 };
+            GameController._instance.OpenUIAwardTip(GameController.uiBall, m_SpriteArray, m_CountArray);
+            mGameData.awardBallLevel = mGameData.currentLevel;
+            mGameData.awardBallCount = 0;
         }, null, () =>
         {
         }, null);
@@ -126,12 +126,12 @@ public class UISettlement : BaseView
                     {
                         mGameData.awardBallLevel = mGameData.currentLevel;
                     }
-                    Sprite[] m_SpriteArray = new Sprite[] { addBallImage };
-                    int[] m_CountArray = new int[] { 3 };
-                    GameController._instance.OpenUIAwardTip(GameController.uiBall, m_SpriteArray, m_CountArray);
-                    mGameData.awardBallLevel = mGameData.currentLevel;
-                    mGameData.awardBallCount = 0;
                 }
+                Sprite[] m_SpriteArray = new Sprite[] { addBallImage };
+                int[] m_CountArray = new int[] { 3 };
+                GameController._instance.OpenUIAwardTip(GameController.uiBall, m_SpriteArray, m_CountArray);
+                mGameData.awardBallLevel = mGameData.currentLevel;
+                mGameData.awardBallCount = 0;
             }
         });
     }
@@ -281,7 +281,7 @@ public class UISettlement : BaseView
         GameController._instance.mapRoot.DesPreview();
         string m_Info = GameController._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
         SimpleJson.JsonObject m_JsonObect = SimpleJson.SimpleJson.DeserializeObject(m_Info) as SimpleJson.JsonObject;
-        if (m_JsonObect.GetString("OneStart").Equals(string.Empty) || m_JsonObect.GetString("TwoStart").Equals(string.Empty) || m_JsonObect.GetString("ThreeStart").Equals(string.Empty))
+        if (string.IsNullOrEmpty(m_JsonObect.GetString("OneStart")) || string.IsNullOrEmpty(m_JsonObect.GetString("TwoStart")) || string.IsNullOrEmpty(m_JsonObect.GetString("ThreeStart")))
         {
             Debug.LogError("关卡编辑器没有 记录星级信息");
             return;

@@ -24,12 +24,18 @@ public class UnityAdsAndAdmob : MonoBehaviour
         {
             return;
         }
-        Activity().Call(method);
+        using (AndroidJavaObject activity = Activity())
+        {
+            activity.Call(method);
+        }
     }
 
     static AndroidJavaObject Activity()
     {
-        return new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        {
+            return unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        }
     }
 
     public static void ShowUnityAd(Action finished, Action skipped, Action failed, Action then)
@@ -87,7 +93,10 @@ public class UnityAdsAndAdmob : MonoBehaviour
             return;
         }
         rewardResult = result;
-        Activity().Call("ShowRewardVedio");
+        using (AndroidJavaObject activity = Activity())
+        {
+            activity.Call("ShowRewardVedio");
+        }
     }
 
     //安卓端激励视频的结果：1 看完，0 未看完

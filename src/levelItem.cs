@@ -130,9 +130,9 @@ public class levelItem : MonoBehaviour
 
          JsonObject DataAll = SimpleJson.SimpleJson.DeserializeObject(tempStr) as JsonObject;
 
-        // If any threshold is empty, the click ends here after the map and battle have started.
+        // If any threshold is missing or empty, the click ends here after the map and battle have started.
         // The ball list, scroll reset, analytics and diamonds below are then skipped.
-        if (DataAll.GetString("OneStart").Equals(string.Empty) || DataAll.GetString("TwoStart").Equals(string.Empty) || DataAll.GetString("ThreeStart").Equals(string.Empty))
+        if (string.IsNullOrEmpty(DataAll.GetString("OneStart")) || string.IsNullOrEmpty(DataAll.GetString("TwoStart")) || string.IsNullOrEmpty(DataAll.GetString("ThreeStart")))
         {
             Debug.LogError("关卡编辑器没有 记录星级信息");
             return;

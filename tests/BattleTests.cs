@@ -155,6 +155,17 @@ public class BattleTests
     }
 
     [Fact]
+    public void ClearRowTakesTheLowestLiveRow()
+    {
+        using var play = Enter(6);
+        Block(0, 7).OnRaycast(9999);
+        mGameData.DBPropNums["2"] = 1;
+        play.Do(Prop + "Destroy", "wait 0.5");
+        Assert.Null(Block(10, 7));
+        Assert.NotNull(Block(10, 8));
+    }
+
+    [Fact]
     public void BlockColourStepsClampOnlyFromThePoints()
     {
         using var play = Enter(1);

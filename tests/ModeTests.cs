@@ -30,6 +30,7 @@ public class ModeTests
         Assert.True(mGameData.CurrentGems > 100);
         Assert.Matches("Gifts/Gift[0-4]/Text: [1-9]", s);
         Assert.Matches("Gift/Time: [0-9]{2}:[0-9]{2}:[0-9]{2}", s);
+        Assert.Equal(1f, Time.timeScale);
 
         s = play.Do("click UIH_BattleResult/Result/Button", "wait 1", "show");
         Assert.DoesNotContain("== UIH_BattleResult", s);
@@ -160,10 +161,38 @@ public class ModeTests
         Assert.False(ui.timeText.gameObject.activeSelf);
         Assert.Equal(32, mGameData.OpenGiftTimeDay);
 
+        // opened yesterday, also across the end of a month
+        mGameData.isAward = true;
+        mGameData.OpenGiftTimeDay = DateTime.Now.AddDays(-1).Day;
+        ui.InitTime();
+        Assert.Equal(6 - DateTime.Now.Hour, mGameData.remainHour);
+
         mGameData.isAward = true;
         mGameData.OpenGiftTimeDay = DateTime.Now.Day + 5;
         ui.InitTime();
         Assert.False(mGameData.isAward);
+    }
+
+    [Fact]
+    public void LoopFlashPushesUpOnlyWhenTheTopRowIsFreePaidFromCountOrGems()
+    {
+        using var play = new Play();
+        play.Do("click UIMain/BottonPlane/BG/LOOP", "wait 1");
+        var map = GameController._instance.mapRoot;
+        const string flash = "click UILoopBattle/BottomPlane/BG/BottomProp/Prop/Flash";
+        mGameData.DBPropNums["3"] = 1;
+        play.Do(flash, "wait 0.5");   // the new row stands at the top: nothing moves, nothing is spent
+        Assert.Equal(1, mGameData.DBPropNums["3"]);
+        foreach (var kind in mGameData.loopBattleDic.Values) kind.weight = 0;
+        mGameData.loopBattleDic["Loop_0"].weight = 1;   // the next row is empty
+        map.Move2NextRound();
+        play.Do("wait 1");
+        var top = map.BaseColliders[map.BaseColliders.Count - 1];
+        Assert.Equal(11f, top.transform.localPosition.y);
+        mGameData.DBPropNums["3"] = 0;
+        play.Do(flash, "wait 1");
+        Assert.Equal(12f, top.transform.localPosition.y);
+        Assert.Equal(0, mGameData.CurrentGems);
     }
 
     [Fact]

@@ -5,11 +5,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
 
         public AndroidJavaObject(string className) { this.className = className; }
+
+        public void Dispose() { }
 
         public T GetStatic<T>(string fieldName)
         {

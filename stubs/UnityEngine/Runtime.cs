@@ -16,9 +16,11 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
         public static float smoothDeltaTime { get { return scaledDelta; } }
+        public static float unscaledDeltaTime { get; private set; }
 
         internal static void Advance(float dt)
         {
+            unscaledDeltaTime = dt;
             scaledDelta = dt * timeScale;
             time += scaledDelta;
         }
