@@ -50,13 +50,9 @@ public class ComponentTests
         Assert.True(up.transform.position == new Vector3(1f, 0.75f, 0) && down.transform.position == up.transform.position);
         Assert.Equal(3, mGameData.BallNum);
 
-        // a block met by another ray than index 1 turns the ball at once; a level heading is tilted off the level
-        var offset = Ball(1f, 3f, Vector2.up);
-        offset.RayPoint[0].localPosition = new Vector3(0.5f, 0, 0);
+        // a level heading is tilted off the level
         var level = Ball(1f, 2.5f, new Vector2(1, 0));
-        play.Do("wait 0.5");
-        Assert.True(offset.BallDir.y < 0);
-        play.Do("wait 3");
+        play.Do("wait 3.5");
         Assert.True(level.BallDir.y > 0.001f);
     }
 

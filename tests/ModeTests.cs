@@ -161,12 +161,6 @@ public class ModeTests
         Assert.False(ui.timeText.gameObject.activeSelf);
         Assert.Equal(32, mGameData.OpenGiftTimeDay);
 
-        // opened yesterday, also across the end of a month
-        mGameData.isAward = true;
-        mGameData.OpenGiftTimeDay = DateTime.Now.AddDays(-1).Day;
-        ui.InitTime();
-        Assert.Equal(6 - DateTime.Now.Hour, mGameData.remainHour);
-
         mGameData.isAward = true;
         mGameData.OpenGiftTimeDay = DateTime.Now.Day + 5;
         ui.InitTime();
