@@ -170,7 +170,7 @@ public class ChunkCollider : BaseCollider
         B = 207f;
         // Hue steps down 5 for every full 10 points, starting from 352. For example, Score 47
         // gives KK 4 and H 332. From 150 points up, the hue is clamped to 277.
-        int KK = (int)((float)Score / 10f);
+        int KK = (int)(Score / 10f);
         H = 352 - (5 * KK);
         H = Mathf.Clamp(H, 277f, 353f);
         totalColor = new HSBColor(H / 359, S / 255, B / 255).ToColor();

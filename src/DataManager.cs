@@ -18,7 +18,7 @@ public class DataManager : MonoBehaviour {
     {
         if (mGameData.DBJdata.ContainsKey(mGameData.currentLevel.ToString()))
         {
-            JsonObject jg = (JsonObject)mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString());
+            JsonObject jg = mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString());
             if (mGameData.DBJdata.GetJsonObject(mGameData.currentLevel.ToString()).GetInt("ScoreStar") < mGameData.successStars)
             {
                 jg["ScoreStar"] = mGameData.successStars;
@@ -347,7 +347,7 @@ public class DataManager : MonoBehaviour {
     {
         mGameData.isFirst = true;
         TextAsset RewardText;
-        RewardText = (TextAsset)Resources.Load<TextAsset>("config/Reward");
+        RewardText = Resources.Load<TextAsset>("config/Reward");
         if (RewardText.text != null)
         {
             JsonArray jgs = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(RewardText.text);
@@ -373,10 +373,10 @@ public class DataManager : MonoBehaviour {
     public void InitLanguagesData()
     {
         TextAsset LanguageText;
-        LanguageText = (TextAsset)Resources.Load<TextAsset>("config/Language");//在Resources文件夹下面加载Language文本资源
+        LanguageText = Resources.Load<TextAsset>("config/Language");//在Resources文件夹下面加载Language文本资源
         JsonObject LanguageObject = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(LanguageText.text);
         #region EN 英语
-        JsonObject j1 = (JsonObject)LanguageObject.GetJsonObject("EN");
+        JsonObject j1 = LanguageObject.GetJsonObject("EN");
         JsonObject j2 = j1;
         mGameData.languagesENDic.Add("Language", j2.GetString("Language"));
         mGameData.languagesENDic.Add("SignName", j2.GetString("SignName"));

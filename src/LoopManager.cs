@@ -11,7 +11,7 @@ public class LoopManager : MonoBehaviour {
     void InitLoopDataInfo()
     {
         TextAsset RewardText;
-        RewardText = (TextAsset)Resources.Load<TextAsset>("config/LoopWeight");
+        RewardText = Resources.Load<TextAsset>("config/LoopWeight");
         if (RewardText.text != null)
         {
             JsonArray jgs = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(RewardText.text);
@@ -30,7 +30,7 @@ public class LoopManager : MonoBehaviour {
     void GetLoopDurability()
     {
         TextAsset RewardText;
-        RewardText = (TextAsset)Resources.Load<TextAsset>("config/LoopDurability");
+        RewardText = Resources.Load<TextAsset>("config/LoopDurability");
         if (RewardText.text != null)
         {
             JsonArray jgs = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(RewardText.text);

@@ -197,7 +197,7 @@ public class RigdiBall : MonoBehaviour
             Vector2 v2 = transform.position;
             if (v2 != new Vector2(mGameData.dropPoint.x, 0.75f))
             {
-                transform.position = Vector3.Lerp(transform.position, (Vector2)new Vector2(mGameData.dropPoint.x, 0.75f), Time.deltaTime * 20f);
+                transform.position = Vector3.Lerp(transform.position, new Vector2(mGameData.dropPoint.x, 0.75f), Time.deltaTime * 20f);
                 if (transform.position == new Vector3(mGameData.dropPoint.x, 0.75f, 0))
                 {
                     move2placement = false;

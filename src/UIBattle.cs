@@ -412,7 +412,7 @@ public class UIBattle : BaseView
     /// </summary>
     public void ShowStarScroll()
     {
-        battleScoreSlider.value = ((float)mGameData.CurrentScore) / (float)mGameData.threeStar;
+        battleScoreSlider.value = (float)mGameData.CurrentScore / mGameData.threeStar;
     }
 
     /// <summary>

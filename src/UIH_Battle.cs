@@ -277,7 +277,7 @@ public class UIH_Battle : BaseView
 
     public void ShowStarScroll()
     {
-        battleScoreSlider.value = (float)mGameData.CurrentScore / (float)mGameData.threeStar;
+        battleScoreSlider.value = (float)mGameData.CurrentScore / mGameData.threeStar;
     }
 
 

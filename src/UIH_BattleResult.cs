@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using SimpleJson;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class UIH_BattleResult : BaseView
@@ -27,11 +26,11 @@ public class UIH_BattleResult : BaseView
 		mGameData.successStars = 0;
 		mGameData.OnBattle = false;
 		GameController._instance.mapRoot.DesPreview();
-		Singleton<GameController>._instance.pm.CloseCurrentPanel();
-		Singleton<GameController>._instance.pm.CloseCurrentPanel();
-		Singleton<GameController>._instance.OpenUIH_Battle();
+		GameController._instance.pm.CloseCurrentPanel();
+		GameController._instance.pm.CloseCurrentPanel();
+		GameController._instance.OpenUIH_Battle();
 		PanelManager.instance.uIH_Battle.ShowH_BattleGift();
-		Singleton<GameController>._instance.mapRoot.GoLevelHome();
+		GameController._instance.mapRoot.GoLevelHome();
 		PanelManager.instance.uIH_Battle.ShowPreview();
 		PanelManager.instance.uiMain.ShowH_Ball();
 		GameController._instance.mapRoot.ShowDiamond();
@@ -45,10 +44,10 @@ public class UIH_BattleResult : BaseView
 		SoundManager.Instance.PlaySoundAudio("Click");
 		PanelManager.instance.uiSettlement.isBack = true;
 		PanelManager.instance.uIH_Battle.ReSetScore();
-		Singleton<GameController>._instance.pm.CloseCurrentPanel();
-		Singleton<GameController>._instance.pm.CloseCurrentPanel();
-		Singleton<GameController>._instance.StartGame();
-		Singleton<GameController>._instance.mapRoot.GoLevelHome();
+		GameController._instance.pm.CloseCurrentPanel();
+		GameController._instance.pm.CloseCurrentPanel();
+		GameController._instance.StartGame();
+		GameController._instance.mapRoot.GoLevelHome();
 	}
 
 	private void ShowResultGiftType(int index)
@@ -97,8 +96,8 @@ public class UIH_BattleResult : BaseView
 		this.JudgeGiftTypeByScore();
 		this.restartButton.onClick.RemoveAllListeners();
 		this.closeButton.onClick.RemoveAllListeners();
-		this.restartButton.onClick.AddListener(new UnityAction(this.OnRestartButtonClick));
-		this.closeButton.onClick.AddListener(new UnityAction(this.OnCloseButtonClick));
+		this.restartButton.onClick.AddListener(this.OnRestartButtonClick);
+		this.closeButton.onClick.AddListener(this.OnCloseButtonClick);
 	}
 
 	private void JudgeGiftTypeByScore()

@@ -76,7 +76,7 @@ public class UILevelHorizontal : MonoBehaviour
 		for (int i = 0; i < this._Itemcount; i++)
 		{
 			UILevelItem levelItem = UnityEngine.Object.Instantiate<UILevelItem>(this._ItemPrefab, base.transform);
-			if (i + 1 + this._Currentrow * this._Itemcount <= Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+			if (i + 1 + this._Currentrow * this._Itemcount <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				levelItem._LevelID = i + 1 + this._Currentrow * this._Itemcount;
 			}
@@ -98,7 +98,7 @@ public class UILevelHorizontal : MonoBehaviour
 	{
 		for (int i = 0; i < this._ItemArray.Count; i++)
 		{
-			if (i + 1 + currentRow * this._Itemcount <= Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+			if (i + 1 + currentRow * this._Itemcount <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				this._ItemArray[i]._LevelID = i + 1 + currentRow * this._Itemcount;
 			}
@@ -106,7 +106,7 @@ public class UILevelHorizontal : MonoBehaviour
 			{
 				this._ItemArray[i]._LevelID = 0;
 			}
-			if (this._ItemArray[i]._LevelID < 1 || this._ItemArray[i]._LevelID > Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+			if (this._ItemArray[i]._LevelID < 1 || this._ItemArray[i]._LevelID > GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				this._ItemArray[i].DontShow();
 			}
@@ -122,7 +122,7 @@ public class UILevelHorizontal : MonoBehaviour
 			{
 				this._MainPlan._AllLevelItems[j].OpenLock();
 			}
-			else if (this._MainPlan._AllLevelItems[j]._LevelID >= 1 && this._MainPlan._AllLevelItems[j]._LevelID <= Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+			else if (this._MainPlan._AllLevelItems[j]._LevelID >= 1 && this._MainPlan._AllLevelItems[j]._LevelID <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				if (mGameData.DBJdata.GetJsonObject(this._MainPlan._AllLevelItems[(j - 1 != -1) ? (j - 1) : (this._MainPlan._AllLevelItems.Count - 1)]._LevelID.ToString()) != null)
 				{
@@ -144,7 +144,7 @@ public class UILevelHorizontal : MonoBehaviour
 					}
 				}
 			}
-			if (this._MainPlan._AllLevelItems[j]._LevelID >= 1 && this._MainPlan._AllLevelItems[j]._LevelID <= Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+			if (this._MainPlan._AllLevelItems[j]._LevelID >= 1 && this._MainPlan._AllLevelItems[j]._LevelID <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 			{
 				this._MainPlan._AllLevelItems[j].starCount = mGameData.DBJdata.GetJsonObject(this._MainPlan._AllLevelItems[j]._LevelID.ToString()).GetInt("ScoreStar");
 			}
@@ -160,7 +160,7 @@ public class UILevelHorizontal : MonoBehaviour
 		if (PlayerPrefs.GetString("JdataStar").Equals(string.Empty) || PlayerPrefs.GetString("JdataStar") == null)
 		{
 			mGameData.DBJdata = new JsonObject();
-			for (int i = 0; i < Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length; i++)
+			for (int i = 0; i < GameController._instance.mapRoot.levelBuilder.levelCount.Length; i++)
 			{
 				JsonObject levelData = new JsonObject();
 				int scoreStar = 0;

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using SimpleJson;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class UILevelItem : MonoBehaviour
@@ -25,7 +24,7 @@ public class UILevelItem : MonoBehaviour
 		this._UnLockObj = base.transform.Find("BG/UnLock").gameObject;
 		this._UnLockText = this._UnLockObj.transform.Find("Title").GetComponent<Text>();
 		this._LevelButton = base.transform.Find("BG").GetComponent<Button>();
-		this._LevelButton.onClick.AddListener(new UnityAction(this.OnLevelButtonClick));
+		this._LevelButton.onClick.AddListener(this.OnLevelButtonClick);
 	}
 
 	public void OnInit(int id)
@@ -65,7 +64,7 @@ public class UILevelItem : MonoBehaviour
 	public void UpdateItemInfo()
 	{
 		this._UnLockText.text = this._Levelid.ToString();
-		if (this._Levelid >= 1 && this._Levelid <= Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length)
+		if (this._Levelid >= 1 && this._Levelid <= GameController._instance.mapRoot.levelBuilder.levelCount.Length)
 		{
 			this.OnInit(mGameData.DBJdata.GetJsonObject(this._Levelid.ToString()).GetInt("ScoreStar"));
 		}
@@ -108,21 +107,21 @@ public class UILevelItem : MonoBehaviour
 
 	public void OnLevelButtonClick()
 	{
-		Singleton<GameController>._instance.mapRoot._IsDie = false;
+		GameController._instance.mapRoot._IsDie = false;
 		UnityAdsAndAdmob.ShowBanner();
 		UnityAdsAndAdmob._ins.OpenAdmob();
 		UnityAdsAndAdmob._ins.LoadADS();
 		mGameData.mGameModel = GameModel.LevelBattle;
-		Singleton<GameController>._instance.OpenUIBattle();
+		GameController._instance.OpenUIBattle();
 		mGameData.gainScore = 0;
 		mGameData.currentLevel = this._Levelid;
-		UILevelItem._LevelStr = Singleton<GameController>._instance.mapRoot.levelBuilder.GetLevelData("level" + this._Levelid);
-		Singleton<GameController>._instance.mapRoot.levelBuilder.LoadLevelUsingStr(UILevelItem._LevelStr);
+		UILevelItem._LevelStr = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + this._Levelid);
+		GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(UILevelItem._LevelStr);
 		PanelManager.instance.uiBattle.ShowPreview();
 		mGameData.CurrentScore = 0;
 		mGameData.successStars = 0;
-		Singleton<GameController>._instance.mapRoot.OnBattle();
-		string data = Singleton<GameController>._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
+		GameController._instance.mapRoot.OnBattle();
+		string data = GameController._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
 		JsonObject battleJson = SimpleJson.SimpleJson.DeserializeObject(data) as JsonObject;
 		if (string.IsNullOrEmpty(battleJson.GetString("OneStart")) || string.IsNullOrEmpty(battleJson.GetString("TwoStart")) || string.IsNullOrEmpty(battleJson.GetString("ThreeStart")))
 		{
@@ -140,10 +139,10 @@ public class UILevelItem : MonoBehaviour
 		{
 			mGameData.initballNum = int.Parse(battleJson.GetString("BallNumb"));
 		}
-		Singleton<GameController>._instance.mapRoot.shootGun.InitBallList(mGameData.initballNum);
+		GameController._instance.mapRoot.shootGun.InitBallList(mGameData.initballNum);
 		PanelManager.instance.uiBattle.ReStarScroll();
 		Umeng.GA.StartLevel("Level-" + mGameData.currentLevel);
-		Singleton<GameController>._instance.mapRoot.ShowDiamond();
+		GameController._instance.mapRoot.ShowDiamond();
 	}
 
 	public static string _LevelStr = string.Empty;

@@ -83,7 +83,7 @@ public class UILevelSelect : BaseView
 		{
 			this.StartContentPos();
 		}, 0.02f, string.Empty);
-		this._ScrollView.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<Vector2>(this.ScrollValueChanged));
+		this._ScrollView.onValueChanged.AddListener(this.ScrollValueChanged);
 	}
 
 	private void StartContentPos()
@@ -109,13 +109,13 @@ public class UILevelSelect : BaseView
 			for (int j = 0; j < this._ItemList.Count; j++)
 			{
 				int row = this._CurrentRow - (this._IntervalRowCount - 1) + j;
-				rowPosY = this._HorizontalHeight * (float)row + this._HorizontalHeight / 2f;
+				rowPosY = this._HorizontalHeight * row + this._HorizontalHeight / 2f;
 				this._ItemList[j]._CurrentRow = row;
 				this._ItemList[j]._Rect.anchoredPosition = new Vector2(this._ItemList[j]._Rect.anchoredPosition.x, -rowPosY);
 				this._ItemList[j].UpdateLevelItem(this._ItemList[j]._CurrentRow);
 			}
 			float contentOffset = 0f;
-			contentOffset = rowPosY - (float)(this._IntervalRowCount * 2) * this._HorizontalHeight + this._HorizontalHeight / 2f;
+			contentOffset = rowPosY - this._IntervalRowCount * 2 * this._HorizontalHeight + this._HorizontalHeight / 2f;
 			this._Content.anchoredPosition = new Vector2(this._Content.anchoredPosition.x, this._Content.anchoredPosition.y + contentOffset);
 		}
 	}
@@ -162,15 +162,15 @@ public class UILevelSelect : BaseView
 		{
 			this._ContentGroup.enabled = false;
 		}, 0.01f, string.Empty);
-		this._TotaRow = Mathf.CeilToInt((float)Singleton<GameController>._instance.mapRoot.levelBuilder.levelCount.Length / this._LevelItemCount);
-		this._TotaHeight = (float)this._TotaRow * this._HorizontalHeight;
+		this._TotaRow = Mathf.CeilToInt((float)GameController._instance.mapRoot.levelBuilder.levelCount.Length / this._LevelItemCount);
+		this._TotaHeight = this._TotaRow * this._HorizontalHeight;
 		this._Content.sizeDelta = new Vector2(this._Content.sizeDelta.x, this._TotaHeight);
 		this._Content.anchoredPosition = new Vector2(0f, -(this._TotaHeight / 2f));
 	}
 
 	public void UpdateContentWidt()
 	{
-		this._ContentGroup.cellSize = new Vector2((float)((this.type != ResolutionType.Screen_Large_Ipad) ? 1080 : Screen.width), this._HorizontalHeight);
+		this._ContentGroup.cellSize = new Vector2((this.type != ResolutionType.Screen_Large_Ipad) ? 1080 : Screen.width, this._HorizontalHeight);
 	}
 
 	[ContextMenu("test")]

@@ -122,7 +122,7 @@ public class UILoopBattle : BaseView
 
     public void ShowStarScroll()
     {
-        battleScoreSlider.value = (float)mGameData.CurrentScore / (float)mGameData.threeStar;
+        battleScoreSlider.value = (float)mGameData.CurrentScore / mGameData.threeStar;
     }
 
     public void ReStarScroll()

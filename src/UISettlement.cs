@@ -653,14 +653,14 @@ public class UISettlement : BaseView
             {
                 star2.color = new Color(1, 1, 1, 1);
             }
-            starSlider.value = (float)mGameData.awardStarCount / 60f;
+            starSlider.value = mGameData.awardStarCount / 60f;
             totalStar.text = mGameData.awardStarCount + "/60";
         }
         else if (mGameData.awardStarCount < 30)
         {
             star1.color = new Color(1, 1, 1, 0.5f);
             star2.color = new Color(1, 1, 1, 0.5f);
-            starSlider.value = (float)mGameData.awardStarCount / 60f;
+            starSlider.value = mGameData.awardStarCount / 60f;
             totalStar.text = mGameData.awardStarCount + "/30";
         }
     }
@@ -689,14 +689,14 @@ public class UISettlement : BaseView
                         {
                             star2.color = new Color(1, 1, 1, 1);
                         }
-                        starSlider.value = (float)mGameData.awardStarCount / 60f;
+                        starSlider.value = mGameData.awardStarCount / 60f;
                         totalStar.text = mGameData.awardStarCount + "/60";
                     }
                     else if (mGameData.awardStarCount < 30)
                     {
                         star1.color = new Color(1, 1, 1, 0.5f);
                         star2.color = new Color(1, 1, 1, 0.5f);
-                        starSlider.value = (float)mGameData.awardStarCount / 60f;
+                        starSlider.value = mGameData.awardStarCount / 60f;
                         totalStar.text = mGameData.awardStarCount + "/30";
                     }
                 }
@@ -710,7 +710,7 @@ public class UISettlement : BaseView
             star[2].SetActive(false);
 
             star[0].SetActive(true);
-            starSlider.value = (float)mGameData.awardStarCount / 60f;
+            starSlider.value = mGameData.awardStarCount / 60f;
             yield return new WaitForSeconds(0.5f);
             UpdaetSilder();
         }
@@ -812,13 +812,13 @@ public class UISettlement : BaseView
                 {
                     star1.color = new Color(1, 1, 1, 0.5f);
                     star2.color = new Color(1, 1, 1, 0.5f);
-                    starSlider.value = (float)mGameData.awardStarCount / 60f;
+                    starSlider.value = mGameData.awardStarCount / 60f;
                     totalStar.text = mGameData.awardStarCount + "/30";
 
                 }
                 else if (mGameData.awardStarCount <= 60)
                 {
-                    starSlider.value = (float)mGameData.awardStarCount / 60f;
+                    starSlider.value = mGameData.awardStarCount / 60f;
                     totalStar.text = mGameData.awardStarCount + "/60";
                     star1.color = new Color(1, 1, 1, 1);
                     if (mGameData.awardStarCount == 60)
@@ -831,7 +831,7 @@ public class UISettlement : BaseView
                     star1.color = new Color(1, 1, 1, 0.5f);
                     star2.color = new Color(1, 1, 1, 0.5f);
                     mGameData.awardStarCount = 1;
-                    starSlider.value = (float)mGameData.awardStarCount / 60f;
+                    starSlider.value = mGameData.awardStarCount / 60f;
                     totalStar.text = mGameData.awardStarCount + "/30";
                 }
             }
