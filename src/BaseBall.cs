@@ -241,7 +241,6 @@ public class BaseBall : MonoBehaviour
 					if (hit.collider.name.Equals ("WallButtom")) {
                         if (mGameData.hasDropPoint)
                         {
-                            float pointx = hit.point.x + GameController._instance.mapRoot.transform.position.x; 
                             // Clamps x to between 0 and 2.6 plus the map root's x, and y to
                             // between 0 and 1; clearing hasDropPoint means only the first ball to
                             // land sets the spot.
@@ -278,7 +277,6 @@ public class BaseBall : MonoBehaviour
                 {
                     if (mGameData.hasDropPoint)
                     {
-                        float pointx = hit.point.x + GameController._instance.mapRoot.transform.position.x;
                         mGameData.dropPoint = new Vector2(Mathf.Clamp(hit.point.x, 0, 2.6f + GameController._instance.mapRoot.transform.position.x), Mathf.Clamp(hit.point.y, 0, 1f));
                         mGameData.hasDropPoint = false;
                     }
@@ -287,7 +285,6 @@ public class BaseBall : MonoBehaviour
                 }
                 else
                 {
-                    Vector2 oriDir = DirectionVec2;
                     Vector2 inDir = hit.point - new Vector2(Origin.x, Origin.y);
                     Vector2 outDir = Vector2.Reflect(inDir, hit.normal);
 

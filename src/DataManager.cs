@@ -45,9 +45,8 @@ public class DataManager : MonoBehaviour {
             for (int i = 0; i < GameController._instance.mapRoot.levelBuilder.levelCount.Length; i++)
             {
                 JsonObject jd = new JsonObject();
-                int scoreStar = 0;
                 jd.Add("ID", i + 1);
-                jd.Add("ScoreStar", scoreStar);
+                jd.Add("ScoreStar", 0);
                 _levelItems[i].starCount = 0;
                 mGameData.DBJdata.Add((i + 1).ToString(), jd);
                 mGameData.TotalScore = 0;
@@ -56,8 +55,7 @@ public class DataManager : MonoBehaviour {
         else
         {
             //已创建
-            JsonObject jg = (JsonObject)(SimpleJson.SimpleJson.DeserializeObject(PlayerPrefs.GetString("JdataStar")));
-            mGameData.DBJdata = jg; 
+            mGameData.DBJdata = (JsonObject)(SimpleJson.SimpleJson.DeserializeObject(PlayerPrefs.GetString("JdataStar")));
             TotalStar = 0;
             for (int i = 0; i < GameController._instance.mapRoot.levelBuilder.levelCount.Length; i++)
             {
@@ -85,16 +83,12 @@ public class DataManager : MonoBehaviour {
     }
     public static void CaculatingPropNum(int ID,int usedNum)
     {
-        int num = mGameData.DBPropNums[ID.ToString()];
-        num -= usedNum;
-        mGameData.DBPropNums[ID.ToString()] = num;
+        mGameData.DBPropNums[ID.ToString()] -= usedNum;
     }
 
     public static void AddPropNum(int ID, int AddNum)
     {
-        int num = mGameData.DBPropNums[ID.ToString()];
-        num += AddNum;
-        mGameData.DBPropNums[ID.ToString()] = num;
+        mGameData.DBPropNums[ID.ToString()] += AddNum;
         
     }
     #endregion
@@ -227,8 +221,7 @@ public class DataManager : MonoBehaviour {
         {
             //已加载
             mGameData.first = false;
-            JsonObject jg=(JsonObject)(SimpleJson.SimpleJson.DeserializeObject(PlayerPrefs.GetString("PlayerData")));
-            mGameData.DBPlayerData = jg;
+            mGameData.DBPlayerData = (JsonObject)(SimpleJson.SimpleJson.DeserializeObject(PlayerPrefs.GetString("PlayerData")));
             if (mGameData.DBPlayerData.ContainsKey("SignInTimer"))
             {
                 mGameData.SignInTimer = mGameData.DBPlayerData.GetString("SignInTimer");
@@ -376,128 +369,126 @@ public class DataManager : MonoBehaviour {
         LanguageText = Resources.Load<TextAsset>("config/Language");//在Resources文件夹下面加载Language文本资源
         JsonObject LanguageObject = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(LanguageText.text);
         #region EN 英语
-        JsonObject j1 = LanguageObject.GetJsonObject("EN");
-        JsonObject j2 = j1;
-        mGameData.languagesENDic.Add("Language", j2.GetString("Language"));
-        mGameData.languagesENDic.Add("SignName", j2.GetString("SignName"));
-        mGameData.languagesENDic.Add("SignIn", j2.GetString("SignIn"));
-        mGameData.languagesENDic.Add("Double", j2.GetString("Double"));
-        mGameData.languagesENDic.Add("Shop", j2.GetString("Shop"));
-        mGameData.languagesENDic.Add("Ball", j2.GetString("Ball"));
-        mGameData.languagesENDic.Add("Infinity", j2.GetString("Infinity"));
-        mGameData.languagesENDic.Add("Treasure", j2.GetString("Treasure"));
-        mGameData.languagesENDic.Add("Preview", j2.GetString("Preview"));
-        mGameData.languagesENDic.Add("PreviewOK", j2.GetString("PreviewOK"));
-        mGameData.languagesENDic.Add("Prop", j2.GetString("Prop"));
-        mGameData.languagesENDic.Add("Recover", j2.GetString("Recover"));
-        mGameData.languagesENDic.Add("YES", j2.GetString("YES"));
-        mGameData.languagesENDic.Add("NO", j2.GetString("NO"));
-        mGameData.languagesENDic.Add("RebornTitle", j2.GetString("RebornTitle"));
-        mGameData.languagesENDic.Add("RebornVedio", j2.GetString("RebornVedio"));
-        mGameData.languagesENDic.Add("RebornReject", j2.GetString("RebornReject"));
-        mGameData.languagesENDic.Add("FailLevel", j2.GetString("FailLevel"));
-        mGameData.languagesENDic.Add("FailLose", j2.GetString("FailLose"));
-        mGameData.languagesENDic.Add("H_BallResult", j2.GetString("H_BallResult"));
-        mGameData.languagesENDic.Add("LoopRebornTitle", j2.GetString("LoopRebornTitle"));
-        mGameData.languagesENDic.Add("LoopRebornContinue", j2.GetString("LoopRebornContinue"));
-        mGameData.languagesENDic.Add("LoopRebornReject", j2.GetString("LoopRebornReject"));
-        mGameData.languagesENDic.Add("LoopResult", j2.GetString("LoopResult"));
-        mGameData.languagesENDic.Add("Restart", j2.GetString("Restart"));
-        mGameData.languagesENDic.Add("BackMain", j2.GetString("BackMain"));
-        mGameData.languagesENDic.Add("SlideTip", j2.GetString("SlideTip"));
-        mGameData.languagesENDic.Add("AimTip", j2.GetString("AimTip"));
-        mGameData.languagesENDic.Add("PropTip", j2.GetString("PropTip"));
-        mGameData.languagesENDic.Add("H_BallPreview", j2.GetString("H_BallPreview"));
-        mGameData.languagesENDic.Add("NOADS", j2.GetString("NOADS"));
-        mGameData.languagesENDic.Add("RecoverBuy", j2.GetString("RecoverBuy"));
-        mGameData.languagesENDic.Add("ShopName", j2.GetString("ShopName"));
-        mGameData.languagesENDic.Add("origin", j2.GetString("origin"));
-        mGameData.languagesENDic.Add("orange", j2.GetString("orange"));
-        mGameData.languagesENDic.Add("watermelon", j2.GetString("watermelon"));
-        mGameData.languagesENDic.Add("kififruit", j2.GetString("kififruit"));
-        mGameData.languagesENDic.Add("Dragonfruit", j2.GetString("Dragonfruit"));
-        mGameData.languagesENDic.Add("onion", j2.GetString("onion"));
-        mGameData.languagesENDic.Add("pomelo", j2.GetString("pomelo"));
-        mGameData.languagesENDic.Add("hamimelon", j2.GetString("hamimelon"));
-        mGameData.languagesENDic.Add("carambola", j2.GetString("carambola"));
-        mGameData.languagesENDic.Add("pineapple", j2.GetString("pineapple"));
-        mGameData.languagesENDic.Add("pepper", j2.GetString("pepper"));
-        mGameData.languagesENDic.Add("mangosteen", j2.GetString("mangosteen"));
-        mGameData.languagesENDic.Add("fairyfruit", j2.GetString("fairyfruit"));
-        mGameData.languagesENDic.Add("pomegranate", j2.GetString("pomegranate"));
-        mGameData.languagesENDic.Add("tomato", j2.GetString("tomato"));
-        mGameData.languagesENDic.Add("coconut", j2.GetString("coconut"));
-        mGameData.languagesENDic.Add("cabbage", j2.GetString("cabbage"));
-        mGameData.languagesENDic.Add("inuse", j2.GetString("inuse"));
-        mGameData.languagesENDic.Add("select", j2.GetString("select"));
-        mGameData.languagesENDic.Add("BallText", j2.GetString("BallText"));
-        mGameData.languagesENDic.Add("Success", j2.GetString("Success"));
-        mGameData.languagesENDic.Add("Losed", j2.GetString("Losed"));
-        mGameData.languagesENDic.Add("B_T", j2.GetString("B_T"));
-        mGameData.languagesENDic.Add("B_0", j2.GetString("B_0"));
-        mGameData.languagesENDic.Add("B_1", j2.GetString("B_1"));
+        JsonObject en = LanguageObject.GetJsonObject("EN");
+        mGameData.languagesENDic.Add("Language", en.GetString("Language"));
+        mGameData.languagesENDic.Add("SignName", en.GetString("SignName"));
+        mGameData.languagesENDic.Add("SignIn", en.GetString("SignIn"));
+        mGameData.languagesENDic.Add("Double", en.GetString("Double"));
+        mGameData.languagesENDic.Add("Shop", en.GetString("Shop"));
+        mGameData.languagesENDic.Add("Ball", en.GetString("Ball"));
+        mGameData.languagesENDic.Add("Infinity", en.GetString("Infinity"));
+        mGameData.languagesENDic.Add("Treasure", en.GetString("Treasure"));
+        mGameData.languagesENDic.Add("Preview", en.GetString("Preview"));
+        mGameData.languagesENDic.Add("PreviewOK", en.GetString("PreviewOK"));
+        mGameData.languagesENDic.Add("Prop", en.GetString("Prop"));
+        mGameData.languagesENDic.Add("Recover", en.GetString("Recover"));
+        mGameData.languagesENDic.Add("YES", en.GetString("YES"));
+        mGameData.languagesENDic.Add("NO", en.GetString("NO"));
+        mGameData.languagesENDic.Add("RebornTitle", en.GetString("RebornTitle"));
+        mGameData.languagesENDic.Add("RebornVedio", en.GetString("RebornVedio"));
+        mGameData.languagesENDic.Add("RebornReject", en.GetString("RebornReject"));
+        mGameData.languagesENDic.Add("FailLevel", en.GetString("FailLevel"));
+        mGameData.languagesENDic.Add("FailLose", en.GetString("FailLose"));
+        mGameData.languagesENDic.Add("H_BallResult", en.GetString("H_BallResult"));
+        mGameData.languagesENDic.Add("LoopRebornTitle", en.GetString("LoopRebornTitle"));
+        mGameData.languagesENDic.Add("LoopRebornContinue", en.GetString("LoopRebornContinue"));
+        mGameData.languagesENDic.Add("LoopRebornReject", en.GetString("LoopRebornReject"));
+        mGameData.languagesENDic.Add("LoopResult", en.GetString("LoopResult"));
+        mGameData.languagesENDic.Add("Restart", en.GetString("Restart"));
+        mGameData.languagesENDic.Add("BackMain", en.GetString("BackMain"));
+        mGameData.languagesENDic.Add("SlideTip", en.GetString("SlideTip"));
+        mGameData.languagesENDic.Add("AimTip", en.GetString("AimTip"));
+        mGameData.languagesENDic.Add("PropTip", en.GetString("PropTip"));
+        mGameData.languagesENDic.Add("H_BallPreview", en.GetString("H_BallPreview"));
+        mGameData.languagesENDic.Add("NOADS", en.GetString("NOADS"));
+        mGameData.languagesENDic.Add("RecoverBuy", en.GetString("RecoverBuy"));
+        mGameData.languagesENDic.Add("ShopName", en.GetString("ShopName"));
+        mGameData.languagesENDic.Add("origin", en.GetString("origin"));
+        mGameData.languagesENDic.Add("orange", en.GetString("orange"));
+        mGameData.languagesENDic.Add("watermelon", en.GetString("watermelon"));
+        mGameData.languagesENDic.Add("kififruit", en.GetString("kififruit"));
+        mGameData.languagesENDic.Add("Dragonfruit", en.GetString("Dragonfruit"));
+        mGameData.languagesENDic.Add("onion", en.GetString("onion"));
+        mGameData.languagesENDic.Add("pomelo", en.GetString("pomelo"));
+        mGameData.languagesENDic.Add("hamimelon", en.GetString("hamimelon"));
+        mGameData.languagesENDic.Add("carambola", en.GetString("carambola"));
+        mGameData.languagesENDic.Add("pineapple", en.GetString("pineapple"));
+        mGameData.languagesENDic.Add("pepper", en.GetString("pepper"));
+        mGameData.languagesENDic.Add("mangosteen", en.GetString("mangosteen"));
+        mGameData.languagesENDic.Add("fairyfruit", en.GetString("fairyfruit"));
+        mGameData.languagesENDic.Add("pomegranate", en.GetString("pomegranate"));
+        mGameData.languagesENDic.Add("tomato", en.GetString("tomato"));
+        mGameData.languagesENDic.Add("coconut", en.GetString("coconut"));
+        mGameData.languagesENDic.Add("cabbage", en.GetString("cabbage"));
+        mGameData.languagesENDic.Add("inuse", en.GetString("inuse"));
+        mGameData.languagesENDic.Add("select", en.GetString("select"));
+        mGameData.languagesENDic.Add("BallText", en.GetString("BallText"));
+        mGameData.languagesENDic.Add("Success", en.GetString("Success"));
+        mGameData.languagesENDic.Add("Losed", en.GetString("Losed"));
+        mGameData.languagesENDic.Add("B_T", en.GetString("B_T"));
+        mGameData.languagesENDic.Add("B_0", en.GetString("B_0"));
+        mGameData.languagesENDic.Add("B_1", en.GetString("B_1"));
         #endregion
         #region CN 汉语
-        JsonObject j3 = LanguageObject.GetJsonObject("CN");
-        JsonObject j4 = j3;
-        mGameData.languagesCNDic.Add("Language", j4.GetString("Language"));
-        mGameData.languagesCNDic.Add("SignName", j4.GetString("SignName"));
-        mGameData.languagesCNDic.Add("SignIn", j4.GetString("SignIn"));
-        mGameData.languagesCNDic.Add("Double", j4.GetString("Double"));
-        mGameData.languagesCNDic.Add("Shop", j4.GetString("Shop"));
-        mGameData.languagesCNDic.Add("Ball", j4.GetString("Ball"));
-        mGameData.languagesCNDic.Add("Infinity", j4.GetString("Infinity"));
-        mGameData.languagesCNDic.Add("Treasure", j4.GetString("Treasure"));
-        mGameData.languagesCNDic.Add("Preview", j4.GetString("Preview"));
-        mGameData.languagesCNDic.Add("PreviewOK", j4.GetString("PreviewOK"));
-        mGameData.languagesCNDic.Add("Prop", j4.GetString("Prop"));
-        mGameData.languagesCNDic.Add("Recover", j4.GetString("Recover"));
-        mGameData.languagesCNDic.Add("YES", j4.GetString("YES"));
-        mGameData.languagesCNDic.Add("NO", j4.GetString("NO"));
-        mGameData.languagesCNDic.Add("RebornTitle", j4.GetString("RebornTitle"));
-        mGameData.languagesCNDic.Add("RebornVedio", j4.GetString("RebornVedio"));
-        mGameData.languagesCNDic.Add("RebornReject", j4.GetString("RebornReject"));
-        mGameData.languagesCNDic.Add("FailLevel", j4.GetString("FailLevel"));
-        mGameData.languagesCNDic.Add("FailLose", j4.GetString("FailLose"));
-        mGameData.languagesCNDic.Add("H_BallResult", j4.GetString("H_BallResult"));
-        mGameData.languagesCNDic.Add("LoopRebornTitle", j4.GetString("LoopRebornTitle"));
-        mGameData.languagesCNDic.Add("LoopRebornContinue", j4.GetString("LoopRebornContinue"));
-        mGameData.languagesCNDic.Add("LoopRebornReject", j4.GetString("LoopRebornReject"));
-        mGameData.languagesCNDic.Add("LoopResult", j4.GetString("LoopResult"));
-        mGameData.languagesCNDic.Add("Restart", j4.GetString("Restart"));
-        mGameData.languagesCNDic.Add("BackMain", j4.GetString("BackMain"));
-        mGameData.languagesCNDic.Add("SlideTip", j4.GetString("SlideTip"));
-        mGameData.languagesCNDic.Add("AimTip", j4.GetString("AimTip"));
-        mGameData.languagesCNDic.Add("PropTip", j4.GetString("PropTip"));
-        mGameData.languagesCNDic.Add("H_BallPreview", j4.GetString("H_BallPreview"));
-        mGameData.languagesCNDic.Add("NOADS", j4.GetString("NOADS"));
-        mGameData.languagesCNDic.Add("RecoverBuy", j4.GetString("RecoverBuy"));
-        mGameData.languagesCNDic.Add("ShopName", j4.GetString("ShopName"));
-        mGameData.languagesCNDic.Add("origin", j4.GetString("origin"));
-        mGameData.languagesCNDic.Add("orange", j4.GetString("orange"));
-        mGameData.languagesCNDic.Add("watermelon", j4.GetString("watermelon"));
-        mGameData.languagesCNDic.Add("kififruit", j4.GetString("kififruit"));
-        mGameData.languagesCNDic.Add("Dragonfruit", j4.GetString("Dragonfruit"));
-        mGameData.languagesCNDic.Add("onion", j4.GetString("onion"));
-        mGameData.languagesCNDic.Add("pomelo", j4.GetString("pomelo"));
-        mGameData.languagesCNDic.Add("hamimelon", j4.GetString("hamimelon"));
-        mGameData.languagesCNDic.Add("carambola", j4.GetString("carambola"));
-        mGameData.languagesCNDic.Add("pineapple", j4.GetString("pineapple"));
-        mGameData.languagesCNDic.Add("pepper", j4.GetString("pepper"));
-        mGameData.languagesCNDic.Add("mangosteen", j4.GetString("mangosteen"));
-        mGameData.languagesCNDic.Add("fairyfruit", j4.GetString("fairyfruit"));
-        mGameData.languagesCNDic.Add("pomegranate", j4.GetString("pomegranate"));
-        mGameData.languagesCNDic.Add("tomato", j4.GetString("tomato"));
-        mGameData.languagesCNDic.Add("coconut", j4.GetString("coconut"));
-        mGameData.languagesCNDic.Add("cabbage", j4.GetString("cabbage"));
-        mGameData.languagesCNDic.Add("inuse", j4.GetString("inuse"));
-        mGameData.languagesCNDic.Add("select", j4.GetString("select"));
-        mGameData.languagesCNDic.Add("BallText", j4.GetString("BallText"));
-        mGameData.languagesCNDic.Add("Success", j4.GetString("Success"));
-        mGameData.languagesCNDic.Add("Losed", j4.GetString("Losed"));
-        mGameData.languagesCNDic.Add("B_T", j4.GetString("B_T"));
-        mGameData.languagesCNDic.Add("B_0", j4.GetString("B_0"));
-        mGameData.languagesCNDic.Add("B_1", j4.GetString("B_1"));
+        JsonObject cn = LanguageObject.GetJsonObject("CN");
+        mGameData.languagesCNDic.Add("Language", cn.GetString("Language"));
+        mGameData.languagesCNDic.Add("SignName", cn.GetString("SignName"));
+        mGameData.languagesCNDic.Add("SignIn", cn.GetString("SignIn"));
+        mGameData.languagesCNDic.Add("Double", cn.GetString("Double"));
+        mGameData.languagesCNDic.Add("Shop", cn.GetString("Shop"));
+        mGameData.languagesCNDic.Add("Ball", cn.GetString("Ball"));
+        mGameData.languagesCNDic.Add("Infinity", cn.GetString("Infinity"));
+        mGameData.languagesCNDic.Add("Treasure", cn.GetString("Treasure"));
+        mGameData.languagesCNDic.Add("Preview", cn.GetString("Preview"));
+        mGameData.languagesCNDic.Add("PreviewOK", cn.GetString("PreviewOK"));
+        mGameData.languagesCNDic.Add("Prop", cn.GetString("Prop"));
+        mGameData.languagesCNDic.Add("Recover", cn.GetString("Recover"));
+        mGameData.languagesCNDic.Add("YES", cn.GetString("YES"));
+        mGameData.languagesCNDic.Add("NO", cn.GetString("NO"));
+        mGameData.languagesCNDic.Add("RebornTitle", cn.GetString("RebornTitle"));
+        mGameData.languagesCNDic.Add("RebornVedio", cn.GetString("RebornVedio"));
+        mGameData.languagesCNDic.Add("RebornReject", cn.GetString("RebornReject"));
+        mGameData.languagesCNDic.Add("FailLevel", cn.GetString("FailLevel"));
+        mGameData.languagesCNDic.Add("FailLose", cn.GetString("FailLose"));
+        mGameData.languagesCNDic.Add("H_BallResult", cn.GetString("H_BallResult"));
+        mGameData.languagesCNDic.Add("LoopRebornTitle", cn.GetString("LoopRebornTitle"));
+        mGameData.languagesCNDic.Add("LoopRebornContinue", cn.GetString("LoopRebornContinue"));
+        mGameData.languagesCNDic.Add("LoopRebornReject", cn.GetString("LoopRebornReject"));
+        mGameData.languagesCNDic.Add("LoopResult", cn.GetString("LoopResult"));
+        mGameData.languagesCNDic.Add("Restart", cn.GetString("Restart"));
+        mGameData.languagesCNDic.Add("BackMain", cn.GetString("BackMain"));
+        mGameData.languagesCNDic.Add("SlideTip", cn.GetString("SlideTip"));
+        mGameData.languagesCNDic.Add("AimTip", cn.GetString("AimTip"));
+        mGameData.languagesCNDic.Add("PropTip", cn.GetString("PropTip"));
+        mGameData.languagesCNDic.Add("H_BallPreview", cn.GetString("H_BallPreview"));
+        mGameData.languagesCNDic.Add("NOADS", cn.GetString("NOADS"));
+        mGameData.languagesCNDic.Add("RecoverBuy", cn.GetString("RecoverBuy"));
+        mGameData.languagesCNDic.Add("ShopName", cn.GetString("ShopName"));
+        mGameData.languagesCNDic.Add("origin", cn.GetString("origin"));
+        mGameData.languagesCNDic.Add("orange", cn.GetString("orange"));
+        mGameData.languagesCNDic.Add("watermelon", cn.GetString("watermelon"));
+        mGameData.languagesCNDic.Add("kififruit", cn.GetString("kififruit"));
+        mGameData.languagesCNDic.Add("Dragonfruit", cn.GetString("Dragonfruit"));
+        mGameData.languagesCNDic.Add("onion", cn.GetString("onion"));
+        mGameData.languagesCNDic.Add("pomelo", cn.GetString("pomelo"));
+        mGameData.languagesCNDic.Add("hamimelon", cn.GetString("hamimelon"));
+        mGameData.languagesCNDic.Add("carambola", cn.GetString("carambola"));
+        mGameData.languagesCNDic.Add("pineapple", cn.GetString("pineapple"));
+        mGameData.languagesCNDic.Add("pepper", cn.GetString("pepper"));
+        mGameData.languagesCNDic.Add("mangosteen", cn.GetString("mangosteen"));
+        mGameData.languagesCNDic.Add("fairyfruit", cn.GetString("fairyfruit"));
+        mGameData.languagesCNDic.Add("pomegranate", cn.GetString("pomegranate"));
+        mGameData.languagesCNDic.Add("tomato", cn.GetString("tomato"));
+        mGameData.languagesCNDic.Add("coconut", cn.GetString("coconut"));
+        mGameData.languagesCNDic.Add("cabbage", cn.GetString("cabbage"));
+        mGameData.languagesCNDic.Add("inuse", cn.GetString("inuse"));
+        mGameData.languagesCNDic.Add("select", cn.GetString("select"));
+        mGameData.languagesCNDic.Add("BallText", cn.GetString("BallText"));
+        mGameData.languagesCNDic.Add("Success", cn.GetString("Success"));
+        mGameData.languagesCNDic.Add("Losed", cn.GetString("Losed"));
+        mGameData.languagesCNDic.Add("B_T", cn.GetString("B_T"));
+        mGameData.languagesCNDic.Add("B_0", cn.GetString("B_0"));
+        mGameData.languagesCNDic.Add("B_1", cn.GetString("B_1"));
         #endregion
     }
     #endregion

@@ -278,7 +278,6 @@ public class RigdiBall : MonoBehaviour
                 //判断是否为第一个座位点
                 if (mGameData.hasDropPoint)
                 {
-                    float tempX = other.contacts[0].point.x + GameController._instance.mapRoot.transform.position.x;
                     mGameData.dropPoint = new Vector2(Mathf.Clamp(other.contacts[0].point.x, 0, 2.6f + GameController._instance.mapRoot.transform.position.x), Mathf.Clamp(other.contacts[0].point.y, 0, 1));
                     mGameData.hasDropPoint = false;
                 }

@@ -231,7 +231,7 @@ public class ShootGun : MonoBehaviour
         // end-of-volley branch runs once BallNum is zero.
         for (int i = 0; i < initBallNum; i++)    //60个子弹的past
         {
-            RigdiBall itemBall = Balllist[i].GetComponent<RigdiBall>();
+            RigdiBall itemBall = Balllist[i];
             itemBall.StopMoving();
             isShooting = true;
         }
@@ -338,8 +338,7 @@ public class ShootGun : MonoBehaviour
                     hitPoint.SetActive(true);
                 hitPoint.transform.position = hitPos;
 
-                var dDirectionVec2 = hitPos - Origin;
-                DirectionVec2 = dDirectionVec2.normalized;
+                DirectionVec2 = (hitPos - Origin).normalized;
 
                 lineRenderer.SetPosition(0, Balllist[0].transform.position);
                 lineRenderer.SetPosition(1, hitPos);

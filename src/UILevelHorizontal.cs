@@ -163,17 +163,15 @@ public class UILevelHorizontal : MonoBehaviour
 			for (int i = 0; i < GameController._instance.mapRoot.levelBuilder.levelCount.Length; i++)
 			{
 				JsonObject levelData = new JsonObject();
-				int scoreStar = 0;
 				levelData.Add("ID", i + 1);
-				levelData.Add("ScoreStar", scoreStar);
+				levelData.Add("ScoreStar", 0);
 				mGameData.DBJdata.Add((i + 1).ToString(), levelData);
 				mGameData.TotalScore = this._TotalStars;
 			}
 		}
 		else
 		{
-			JsonObject jdataStars = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
-			mGameData.DBJdata = jdataStars;
+			mGameData.DBJdata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
 			this._TotalStars = 0;
 			for (int j = 0; j < this._MainPlan._AllLevelItems.Count; j++)
 			{

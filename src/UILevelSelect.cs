@@ -64,7 +64,7 @@ public class UILevelSelect : BaseView
 		this._AllLevelItems = new List<UILevelItem>();
 		for (int i = 0; i < this._HorizontalCount; i++)
 		{
-			UILevelHorizontal row = UnityEngine.Object.Instantiate<UILevelHorizontal>(this._Item, this._Content.transform).GetComponent<UILevelHorizontal>();
+			UILevelHorizontal row = UnityEngine.Object.Instantiate<UILevelHorizontal>(this._Item, this._Content.transform);
 			row._CurrentRow = i;
 			row._MainPlan = this;
 			if (this._ApplyItemCont)
@@ -114,8 +114,7 @@ public class UILevelSelect : BaseView
 				this._ItemList[j]._Rect.anchoredPosition = new Vector2(this._ItemList[j]._Rect.anchoredPosition.x, -rowPosY);
 				this._ItemList[j].UpdateLevelItem(this._ItemList[j]._CurrentRow);
 			}
-			float contentOffset = 0f;
-			contentOffset = rowPosY - this._IntervalRowCount * 2 * this._HorizontalHeight + this._HorizontalHeight / 2f;
+			float contentOffset = rowPosY - this._IntervalRowCount * 2 * this._HorizontalHeight + this._HorizontalHeight / 2f;
 			this._Content.anchoredPosition = new Vector2(this._Content.anchoredPosition.x, this._Content.anchoredPosition.y + contentOffset);
 		}
 	}

@@ -66,7 +66,6 @@ public class UIMain:BaseView{
         _LevelSelectPanel = transform.Find("CenterContent").GetComponent<UILevelSelect>();
         if (type == ResolutionType.Screen_Large_IphoneX)//iphoneX适配
         {
-            Transform TopPlane = transform.Find("TopPlane");
             Transform BotPlane = transform.Find("BottonPlane");
             BotPlane.localPosition = new Vector3(0, 140, 0);
             width = 1.1f;
@@ -600,8 +599,7 @@ public class UIMain:BaseView{
     void OnSignVedioButtonClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");
-        int temp = 0;
-        temp = mGameData.CurrentSignInTimes;
+        int temp = mGameData.CurrentSignInTimes;
         UnityAdsAndAdmob.ShowUnityAd(() =>
         {
             if (isSign)
