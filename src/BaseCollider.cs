@@ -189,9 +189,9 @@ public class BaseCollider : MonoBehaviour
     /// </summary>
     public bool Judge()
     {
-        Ray upRay = new Ray(transform.position, -Vector2.up);
+        Ray downRay = new Ray(transform.position, -Vector2.up);
         // The ray points straight down for 10 units and sees only layers 10 and 13.
-        RaycastHit2D hit2d = Physics2D.Raycast(transform.position, upRay.direction, 10, 1 << 10 | 1 << 13);
+        RaycastHit2D hit2d = Physics2D.Raycast(transform.position, downRay.direction, 10, 1 << 10 | 1 << 13);
 
         if (!GameController._instance.mapRoot.DontMove)
         {

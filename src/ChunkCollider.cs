@@ -68,7 +68,7 @@ public class ChunkCollider : BaseCollider
     /// <summary>
     /// Fixed amount added to mGameData.gainScore for each destroyed block.
     /// </summary>
-    private int score=10;
+    private int gainStep=10;
 
     public bool isSquare = true;
     [SerializeField]
@@ -169,9 +169,9 @@ public class ChunkCollider : BaseCollider
         S = 155f;
         B = 207f;
         // Hue steps down 5 for every full 10 points, starting from 352. For example, Score 47
-        // gives KK 4 and H 332. From 150 points up, the hue is clamped to 277.
-        int KK = (int)(Score / 10f);
-        H = 352 - (5 * KK);
+        // gives tens 4 and H 332. From 150 points up, the hue is clamped to 277.
+        int tens = (int)(Score / 10f);
+        H = 352 - (5 * tens);
         H = Mathf.Clamp(H, 277f, 353f);
         totalColor = new HSBColor(H / 359, S / 255, B / 255).ToColor();
         this.mSprite.color = totalColor;
@@ -282,7 +282,7 @@ public class ChunkCollider : BaseCollider
             #region [Score]
             // gainScore grows by 10 with each kill, and the grown value is added to CurrentScore.
             // Starting from gainScore 0, three kills add 10, 20 and then 30.
-            mGameData.gainScore += score;
+            mGameData.gainScore += gainStep;
             mGameData.CurrentScore += mGameData.gainScore;
             scoreText.transform.localPosition = Vector3.zero;
             scoreText.text = mGameData.gainScore.ToString();

@@ -283,17 +283,17 @@ public class DataManager : MonoBehaviour {
                 JsonObject ballpropDB = mGameData.DBPlayerData.GetJsonObject("BallDB");
                 for (int i = 0; i < 17; i++)
                 {
-                    bool a = false;
+                    bool unlocked = false;
                     if (ballpropDB.ContainsKey(i.ToString()))
                     {
-                        a = (ballpropDB.GetInt(i.ToString()) == 0)?false:true;
+                        unlocked = (ballpropDB.GetInt(i.ToString()) == 0)?false:true;
                     }
                     else
                     {
                         ballpropDB.Add(i + string.Empty,0);
                         mGameData.DBPlayerData["BallDB"] = ballpropDB;
                     }
-                    mGameData.DBBallPerfabs.Add(i + string.Empty, a);
+                    mGameData.DBBallPerfabs.Add(i + string.Empty, unlocked);
                 }
             }
             if (mGameData.DBPlayerData.ContainsKey("BoomDB"))
@@ -301,17 +301,17 @@ public class DataManager : MonoBehaviour {
                 JsonObject boomPropDB = mGameData.DBPlayerData.GetJsonObject("BoomDB");
                 for (int i = 0; i < boomPropDB.Count; i++)
                 {
-                    bool a = false;
+                    bool unlocked = false;
                     if (boomPropDB.ContainsKey(i.ToString()))
                     {
-                        a = (boomPropDB.GetInt(i.ToString()) == 0) ? false : true;
+                        unlocked = (boomPropDB.GetInt(i.ToString()) == 0) ? false : true;
                     }
                     else
                     {
                         boomPropDB.Add(i + string.Empty,0);
                         mGameData.DBPlayerData["BoomDB"] = boomPropDB;
                     }
-                    mGameData.DBBoomPerfabs.Add(i + string.Empty,a);
+                    mGameData.DBBoomPerfabs.Add(i + string.Empty,unlocked);
                 }
             }
             if (mGameData.DBPlayerData.ContainsKey("PropDB"))
@@ -319,17 +319,17 @@ public class DataManager : MonoBehaviour {
                 JsonObject propDB = mGameData.DBPlayerData.GetJsonObject("PropDB");
                 for (int i = 0; i < 5; i++)
                 {
-                    int a = 0;
+                    int count = 0;
                     if (propDB.ContainsKey(i + string.Empty))
                     {
-                        a = propDB.GetInt(i + string.Empty);
+                        count = propDB.GetInt(i + string.Empty);
                     }
                     else
                     {
                         propDB.Add(string.Empty + i, 0);
                         mGameData.DBPlayerData["PropDB"] = propDB;
                     }
-                    mGameData.DBPropNums.Add(i + string.Empty, a);
+                    mGameData.DBPropNums.Add(i + string.Empty, count);
                 }
             }
         }

@@ -11,14 +11,14 @@ public class FixationSwitchCollider : ChunkCollider
     public bool isClosed;
     bool totalClosed;
     Animator animator;
-    SpriteRenderer sp1;
+    SpriteRenderer lSprite;
 
     public override void Awake()
     {
         // Set before base.Awake so the Normal-only colour shading is skipped.
         squareType = ColliderSquareType.switchFixation;
         base.Awake();
-        sp1 = mSprite.transform.Find("lSprite").GetComponent<SpriteRenderer>();
+        lSprite = mSprite.transform.Find("lSprite").GetComponent<SpriteRenderer>();
         animator = mSprite.GetComponent<Animator>();
         totalClosed = isClosed;
         CloseAction();
@@ -62,7 +62,7 @@ public class FixationSwitchCollider : ChunkCollider
         base.ResetChunk();
         isClosed = totalClosed;
         CloseAction();
-        sp1.enabled = true;
+        lSprite.enabled = true;
     }
 
     public override void OnRaycast(int atk)
@@ -73,19 +73,19 @@ public class FixationSwitchCollider : ChunkCollider
         // The base hit has brought the points to zero, so lSprite is hidden along with the block.
         if (Score <= 0)
         {
-            sp1.enabled = false;
+            lSprite.enabled = false;
         }
     }
 
     public override void HideThisCollider()
     {
         base.HideThisCollider();
-        sp1.enabled = false;
+        lSprite.enabled = false;
     }
     public override void ShowThisCollider()
     {
         base.ShowThisCollider();
-        sp1.enabled = true;
+        lSprite.enabled = true;
     }
 
 }

@@ -72,7 +72,7 @@ public class MapRoot : MonoBehaviour
     private int maxNum;
     private float tmerrrr = 2f;
     private float offset = 0.009f;
-    private int isCanChangeDiamond = 0;//能变成钻石的方块个数
+    private int diamondCandidates = 0;//能变成钻石的方块个数
 
     public bool _IsDie;
     public TextMesh levelText;
@@ -314,7 +314,7 @@ public class MapRoot : MonoBehaviour
     public void ShowDiamond()
     {       
         diamond = UnityEngine.Random.Range(2, 4);
-        isCanChangeDiamond = 0;
+        diamondCandidates = 0;
         for (int i = 0; i < _baseColliders.Count; i++)
         {            
             if (_baseColliders[i].colliderType == ColliderType.Chunk)
@@ -322,35 +322,35 @@ public class MapRoot : MonoBehaviour
                 ChunkCollider chunkBase = (_baseColliders[i] as ChunkCollider);                
                 if (chunkBase.isSquare && !chunkBase.isDiamond)
                 {
-                    isCanChangeDiamond++;                    
+                    diamondCandidates++;                    
                 }
             }
         }
         
-        if (isCanChangeDiamond != 0 && isCanChangeDiamond < diamond)
+        if (diamondCandidates != 0 && diamondCandidates < diamond)
         {           
-            diamond = isCanChangeDiamond;           
+            diamond = diamondCandidates;           
         }
-        if (isCanChangeDiamond != 0)
+        if (diamondCandidates != 0)
         {
             for (int i = 0; i < diamond;)
             {
-                int points = UnityEngine.Random.Range(0, _baseColliders.Count);
-                if (_baseColliders[points].colliderType == ColliderType.Chunk)
+                int index = UnityEngine.Random.Range(0, _baseColliders.Count);
+                if (_baseColliders[index].colliderType == ColliderType.Chunk)
                 {
-                    ChunkCollider chunkBase = (_baseColliders[points] as ChunkCollider);
+                    ChunkCollider chunkBase = (_baseColliders[index] as ChunkCollider);
                     if (chunkBase.isSquare && !chunkBase.isDiamond)
                     {
-                        _baseColliders[points].mSprite.sprite = diamondSprite;
+                        _baseColliders[index].mSprite.sprite = diamondSprite;
 
-                        _baseColliders[points].mSprite.color = new Color(1, 1, 1, 1);
+                        _baseColliders[index].mSprite.color = new Color(1, 1, 1, 1);
                         chunkBase.isDiamond = true;//判断当前是不是钻石
                         i++;
                     }                    
                 }
                 else
                 {
-                    points = UnityEngine.Random.Range(0, _baseColliders.Count);
+                    index = UnityEngine.Random.Range(0, _baseColliders.Count);
                 }
             }
         }
@@ -1301,8 +1301,8 @@ public class MapRoot : MonoBehaviour
 
         if (mGameData.dropPoint == mGameData.Origin)
         {
-            int aa = UnityEngine.Random.Range(0, 2);
-            if (aa == 0)
+            int side = UnityEngine.Random.Range(0, 2);
+            if (side == 0)
             {
                 CreateSingle(0);
             }
@@ -1321,8 +1321,8 @@ public class MapRoot : MonoBehaviour
         }
         else
         {
-            int a = UnityEngine.Random.Range(0, 2);
-            if (a == 0)
+            int side = UnityEngine.Random.Range(0, 2);
+            if (side == 0)
             {
                 CreateSingle(0);
             }
@@ -1478,11 +1478,11 @@ public class MapRoot : MonoBehaviour
                         {
                             score = (int)(CurrenNum * UnityEngine.Random.Range(0.7f, 1.2f));
                         }
-                        GameObject gg = Instantiate(_tiles[h - 1].gameObject, new Vector3(i, 12, 0), _tiles[h - 1].transform.rotation);
-                        gg.GetComponent<ChunkCollider>().initChunk(score);
-                        gg.name = _tiles[h - 1].name;
-                        gg.transform.SetParent(parent, false);
-                        BaseCollider baseCollider = gg.GetComponent<BaseCollider>();
+                        GameObject block = Instantiate(_tiles[h - 1].gameObject, new Vector3(i, 12, 0), _tiles[h - 1].transform.rotation);
+                        block.GetComponent<ChunkCollider>().initChunk(score);
+                        block.name = _tiles[h - 1].name;
+                        block.transform.SetParent(parent, false);
+                        BaseCollider baseCollider = block.GetComponent<BaseCollider>();
                         baseCollider.SetingLocalPosition((int)baseCollider.transform.localPosition.x, (int)baseCollider.transform.localPosition.y);
                         _baseColliders.Add(baseCollider);
                         break;

@@ -120,13 +120,13 @@ public class RigdiBall : MonoBehaviour
         #region  "旧射线速度"
         _rigidbody.velocity = DirectionVec2;
 
-        lastVer3 = _rigidbody.velocity;
+        lastVelocity = _rigidbody.velocity;
         hasRefPoint = true;
         #endregion
         mcollider.enabled = true;
     }
 
-    private Vector2 lastVer3 = Vector2.zero;
+    private Vector2 lastVelocity = Vector2.zero;
 
     public void StopMoving()
     {
@@ -210,7 +210,7 @@ public class RigdiBall : MonoBehaviour
         {
             if (GameController._instance.mapRoot.shootGun.isShooting && !isCollision)
             {
-                lastVer3 = _rigidbody.velocity;
+                lastVelocity = _rigidbody.velocity;
             }
         }
     }
@@ -309,7 +309,7 @@ public class RigdiBall : MonoBehaviour
                 else if(other.collider.name.Equals("WallTop"))
                 {
                     DirectionVec2 = _rigidbody.velocity;
-                    Vector2 temp2D = Vector2.Reflect(lastVer3.normalized, other.contacts[0].normal);
+                    Vector2 temp2D = Vector2.Reflect(lastVelocity.normalized, other.contacts[0].normal);
                     DirectionVec2 -= temp2D.normalized;
                     _rigidbody.velocity = DirectionVec2.normalized * CurrentForce;
                 }

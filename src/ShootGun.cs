@@ -69,10 +69,9 @@ public class ShootGun : MonoBehaviour
     float LengthOfRay = 100f;                       //射线的长度
     float ballTime;                                 //子弹发射间隔时间
     /// <summary>
-    /// Index of the next ball FixedUpdate will launch; the for-loops elsewhere declare their own i,
-    /// which hides this field.
+    /// Index of the next ball FixedUpdate will launch.
     /// </summary>
-    int i;
+    int launchIndex;
     Ray CheckRay;
     float initBallNum = 60f;                        //初始子弹数量
     /// <summary>
@@ -165,7 +164,7 @@ public class ShootGun : MonoBehaviour
         ballNum = Balllist.Count;
         isShooting = false;
         isUpPress = false;
-        i = 0;
+        launchIndex = 0;
         #region 重置
         mGameData.dropPoint = mGameData.Origin;
         // Needs at least one ball in the pool, because Origin and the count display come from
@@ -434,7 +433,7 @@ public class ShootGun : MonoBehaviour
                 Time.timeScale = 1;
                 canPlusSpeed = false;
                 timer = 8f;
-                i = 0;
+                launchIndex = 0;
                 #region 追加子弹库里的子弹
                 for (int i = 0; i < AdditionNum; i++)
                 {
@@ -537,19 +536,19 @@ public class ShootGun : MonoBehaviour
             ballTime += Time.smoothDeltaTime;
             if (!isCollectBall && ballTime > 0.05f)
             {
-                RigdiBall ball = Balllist[i];
-                ball.ID = i;
+                RigdiBall ball = Balllist[launchIndex];
+                ball.ID = launchIndex;
                 ball.SetDirectionVec2(DirectionVec2);
                 ball.Moving();
                 ball.SetMove2placement(false);
                 ballTime = 0;
-                i++;
+                launchIndex++;
             }
             // After the last ball leaves, firing stops and the index resets for the next volley.
-            if (i == Balllist.Count)
+            if (launchIndex == Balllist.Count)
             {
                 isUpPress = false;
-                i = 0;
+                launchIndex = 0;
             }
         }
     }

@@ -8,7 +8,7 @@ public class SwitchChunkCollider : ChunkCollider
 
     private Animator animator;
 
-    private SpriteRenderer sp1;
+    private SpriteRenderer lSprite;
 
     public SwitchChunkCollider() { }
 
@@ -16,7 +16,7 @@ public class SwitchChunkCollider : ChunkCollider
     {
         squareType = ColliderSquareType.AddBallNorMal;
         base.Awake();
-        sp1 = mSprite.transform.Find("lSprite").GetComponent<SpriteRenderer>();
+        lSprite = mSprite.transform.Find("lSprite").GetComponent<SpriteRenderer>();
         animator = mSprite.GetComponent<Animator>();
         totalClosed = isClosed;
         CloseAction();
@@ -49,7 +49,7 @@ public class SwitchChunkCollider : ChunkCollider
         base.ResetChunk();
         isClosed = totalClosed;
         CloseAction();
-        sp1.enabled = true;
+        lSprite.enabled = true;
     }
 
     public override void OnRaycast(int atk)
@@ -57,7 +57,7 @@ public class SwitchChunkCollider : ChunkCollider
         if (atk == 9999)
         {
             base.OnRaycast(atk);
-            sp1.enabled = false;
+            lSprite.enabled = false;
             return;
         }
         if (isClosed)
@@ -65,19 +65,19 @@ public class SwitchChunkCollider : ChunkCollider
         base.OnRaycast(atk);
         if (Score <= 0)
         {
-            sp1.enabled = false;
+            lSprite.enabled = false;
         }
     }
 
     public override void HideThisCollider()
     {
         base.HideThisCollider();
-        sp1.enabled = false;
+        lSprite.enabled = false;
     }
 
     public override void ShowThisCollider()
     {
         base.ShowThisCollider();
-        sp1.enabled = true;
+        lSprite.enabled = true;
     }
 }

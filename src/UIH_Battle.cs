@@ -142,8 +142,8 @@ public class UIH_Battle : BaseView
         {
             mGameData.currentPlusCount += 3;
             Sprite[] sprites = new Sprite[] { addBallSprite };
-            int[] a = new int[] { 3 };
-            GameController._instance.OpenUIAwardTip(1, sprites, a);
+            int[] counts = new int[] { 3 };
+            GameController._instance.OpenUIAwardTip(1, sprites, counts);
         }, null, () => { }, null);
 
         UnityAdsAndAdmob._ins.ShowRewardVedio(state =>
@@ -155,8 +155,8 @@ public class UIH_Battle : BaseView
             {
                 mGameData.currentPlusCount += 3;
                 Sprite[] sprites = new Sprite[] { addBallSprite };
-                int[] a = new int[] { 3 };
-                GameController._instance.OpenUIAwardTip(1, sprites, a);
+                int[] counts = new int[] { 3 };
+                GameController._instance.OpenUIAwardTip(1, sprites, counts);
             }
         });
     }

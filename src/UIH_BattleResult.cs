@@ -65,7 +65,7 @@ public class UIH_BattleResult : BaseView
 		}
 	}
 
-	private void ShowGiftItem(int num1 = 20, int num2 = 20, int num3 = 20)
+	private void ShowGiftItem(int index1 = 20, int index2 = 20, int index3 = 20)
 	{
 		for (int i = 0; i < this.giftType.Length; i++)
 		{
@@ -73,7 +73,7 @@ public class UIH_BattleResult : BaseView
 		}
 		for (int j = 0; j < this.giftItems.Length; j++)
 		{
-			if (j == num1 || j == num2 || j == num3)
+			if (j == index1 || j == index2 || j == index3)
 			{
 				this.giftItems[j].transform.parent.gameObject.SetActive(true);
 			}

@@ -27,16 +27,16 @@ public class UILevelItem : MonoBehaviour
 		this._LevelButton.onClick.AddListener(this.OnLevelButtonClick);
 	}
 
-	public void OnInit(int id)
+	public void OnInit(int starNum)
 	{
-		if (id == 0)
+		if (starNum == 0)
 		{
 			for (int i = 0; i < this._LevelStars.Length; i++)
 			{
 				this._LevelStars[i].SetActive(false);
 			}
 		}
-		else if (id == 1)
+		else if (starNum == 1)
 		{
 			for (int j = 0; j < this._LevelStars.Length; j++)
 			{
@@ -44,7 +44,7 @@ public class UILevelItem : MonoBehaviour
 				this._LevelStars[0].SetActive(true);
 			}
 		}
-		else if (id == 2)
+		else if (starNum == 2)
 		{
 			for (int k = 0; k < this._LevelStars.Length; k++)
 			{
@@ -52,7 +52,7 @@ public class UILevelItem : MonoBehaviour
 				this._LevelStars[2].SetActive(false);
 			}
 		}
-		else if (id == 3)
+		else if (starNum == 3)
 		{
 			for (int l = 0; l < this._LevelStars.Length; l++)
 			{

@@ -51,10 +51,10 @@ public class UILoopBattle : BaseView
         ResolutionType type = DeviceUtil.ScreenType();
         if (type == ResolutionType.Screen_Large_IphoneX)
         {
-            Transform trm_TopBg = transform.Find("TopPlane");
-            Transform trm_BomBg = transform.Find("BottomPlane");
-            trm_TopBg.position = Vector3.up * -1163;
-            trm_BomBg.position = Vector3.up * 280;
+            Transform topPlane = transform.Find("TopPlane");
+            Transform bottomPlane = transform.Find("BottomPlane");
+            topPlane.position = Vector3.up * -1163;
+            bottomPlane.position = Vector3.up * 280;
         }
         TopBg = transform.Find("TopPlane/Image").GetComponent<Image>();
         BomBg = transform.Find("BottomPlane/Image").GetComponent<Image>();

@@ -599,12 +599,12 @@ public class UIMain:BaseView{
     void OnSignVedioButtonClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");
-        int temp = mGameData.CurrentSignInTimes;
+        int signInTimes = mGameData.CurrentSignInTimes;
         UnityAdsAndAdmob.ShowUnityAd(() =>
         {
             if (isSign)
             {
-                CheckVedio(temp - 1, 1);
+                CheckVedio(signInTimes - 1, 1);
                 SignVedioButton.interactable = false;
                 SignVedioButton.transition = Selectable.Transition.ColorTint;
                 SignVedioButton.colors = cb;
@@ -614,7 +614,7 @@ public class UIMain:BaseView{
             }
             else
             {
-                CheckVedio(temp, 2);
+                CheckVedio(signInTimes, 2);
                 CheckButton.interactable = false;
                 SignVedioButton.interactable = false;
                 SignVedioButton.transition = Selectable.Transition.ColorTint;
@@ -633,7 +633,7 @@ public class UIMain:BaseView{
             {
                 if (isSign)
                 {
-                    CheckVedio(temp - 1, 1);
+                    CheckVedio(signInTimes - 1, 1);
                     SignVedioButton.interactable = false;
                     SignVedioButton.transition = Selectable.Transition.ColorTint;
                     SignVedioButton.colors = cb;
@@ -643,7 +643,7 @@ public class UIMain:BaseView{
                 }
                 else
                 {
-                    CheckVedio(temp, 2);
+                    CheckVedio(signInTimes, 2);
                     CheckButton.interactable = false;
                     SignVedioButton.interactable = false;
                     SignVedioButton.transition = Selectable.Transition.ColorTint;
@@ -659,44 +659,44 @@ public class UIMain:BaseView{
         });
     }
 
-    void CheckVedio(int temp, int index)
+    void CheckVedio(int signInTimes, int multiple)
     {
-        switch (temp % 7)
+        switch (signInTimes % 7)
         {
             case 0:
-                mGameData.CurrentGems += 50 * index;
-                OnInOneSingTips(1, ItemSprite[0], 50 * index);
+                mGameData.CurrentGems += 50 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 50 * multiple);
                 break;
             case 1:
-                DataManager.AddPropNum(0, index);
-                OnInOneSingTips(1, ItemSprite[1], index);
+                DataManager.AddPropNum(0, multiple);
+                OnInOneSingTips(1, ItemSprite[1], multiple);
                 break;
             case 2:
-                DataManager.AddPropNum(3, 2 * index);
-                OnInOneSingTips(1, ItemSprite[4], 2 * index);
+                DataManager.AddPropNum(3, 2 * multiple);
+                OnInOneSingTips(1, ItemSprite[4], 2 * multiple);
                 break;
             case 3:
-                mGameData.CurrentGems += 250 * index;
-                OnInOneSingTips(1, ItemSprite[0], 250 * index);
+                mGameData.CurrentGems += 250 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 250 * multiple);
                 break;
             case 4:
-                DataManager.AddPropNum(1, 3 * index);
-                OnInOneSingTips(1, ItemSprite[3], 3 * index);
+                DataManager.AddPropNum(1, 3 * multiple);
+                OnInOneSingTips(1, ItemSprite[3], 3 * multiple);
                 break;
             case 5:
-                mGameData.CurrentGems += 350 * index;
-                OnInOneSingTips(1, ItemSprite[0], 350 * index);
+                mGameData.CurrentGems += 350 * multiple;
+                OnInOneSingTips(1, ItemSprite[0], 350 * multiple);
                 break;
             case 6:
-                mGameData.CurrentGems += 400 * index;
-                DataManager.AddPropNum(0, index);
-                DataManager.AddPropNum(2, index);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
+                mGameData.CurrentGems += 400 * multiple;
+                DataManager.AddPropNum(0, multiple);
+                DataManager.AddPropNum(2, multiple);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * multiple, multiple, multiple);
                 break;
 
         }
         UpdateTotalStar();
-        if (index == 2)
+        if (multiple == 2)
         {
             isSign = true;
             mGameData.SignInTimer = DateTime.Now.ToString("yyyyMMdd");

@@ -13,11 +13,11 @@ public class UISettlement : BaseView
     public GameObject[] star;
     [HideInInspector]
     public bool _StarSetEnd = false;
-    private string str = string.Empty;
+    private string levelStr = string.Empty;
     private GameObject rebornObj;
     private Button sureButton;
     private Button cancelButton;
-    private Button backMainButton;
+    private Button nextLevelButton;
     private Button backDialogToMainButton;
     private Button againButton;
     private Button closeButton;
@@ -248,7 +248,7 @@ public class UISettlement : BaseView
     /// <summary>
     /// 打开下一关
     /// </summary>
-    private void BackMainButton()
+    private void NextLevelButton()
     {
         Umeng.GA.FinishLevel("Level-" + mGameData.currentLevel);
         GameController._instance.mapRoot.CountReborn = 1;
@@ -276,7 +276,7 @@ public class UISettlement : BaseView
         mGameData.successStars = 0;
         mGameData.gainScore = 0;
         mGameData.currentLevel = mGameData.currentLevel + 1;
-        str = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + mGameData.currentLevel);
+        levelStr = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + mGameData.currentLevel);
         GameController._instance.mapRoot.GoLevelHome();
         GameController._instance.mapRoot.DesPreview();
         string m_Info = GameController._instance.mapRoot.levelBuilder.GetBattleData("level" + mGameData.currentLevel);
@@ -298,7 +298,7 @@ public class UISettlement : BaseView
             else
                 mGameData.initballNum = int.Parse(m_JsonObect.GetString("BallNumb"));
  
-        GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(str);
+        GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(levelStr);
         PanelManager.instance.uiBattle.ShowPreview();
         GameController._instance.mapRoot.shootGun.InitBallList(mGameData.initballNum);
         GameController._instance.mapRoot.OnBattle();
@@ -488,19 +488,19 @@ public class UISettlement : BaseView
             //方块
             if (m_BaseCollider.colliderType == ColliderType.Chunk)
             {
-                ChunkCollider tep = (m_BaseCollider as ChunkCollider);
-                if (tep.isDiamond)
+                ChunkCollider chunk = (m_BaseCollider as ChunkCollider);
+                if (chunk.isDiamond)
                 {
-                    tep.isDiamond = false;
-                    tep.mSprite.sprite = Resources.Load<Sprite>("Prefab/Textures/square");
-                    tep.ColorInit();
+                    chunk.isDiamond = false;
+                    chunk.mSprite.sprite = Resources.Load<Sprite>("Prefab/Textures/square");
+                    chunk.ColorInit();
                 }
-                tep.initChunk(tep.TotalScore);
-                if (tep.name == "FixationSwitchSquare")
+                chunk.initChunk(chunk.TotalScore);
+                if (chunk.name == "FixationSwitchSquare")
                 {
-                    FixationSwitchCollider tep1 = (tep as FixationSwitchCollider);
-                    tep1.isClosed = false;
-                    tep1.CloseAction();
+                    FixationSwitchCollider fixationSwitch = (chunk as FixationSwitchCollider);
+                    fixationSwitch.isClosed = false;
+                    fixationSwitch.CloseAction();
 
                 }
             }
@@ -555,26 +555,26 @@ public class UISettlement : BaseView
         GameController._instance.OpenUISettlement();
         dialog = transform.Find("dialog").gameObject;
         successPanel = transform.Find("SuccessPlane").gameObject;
-        backMainButton = transform.Find("SuccessPlane/NextLevel").GetComponent<Button>();
+        nextLevelButton = transform.Find("SuccessPlane/NextLevel").GetComponent<Button>();
         successlevelTitle = transform.Find("SuccessPlane/LevelTitle").GetComponent<Text>();
         successPanel.SetActive(true);
         dialog.SetActive(false);
         starController.SetActive(true);
-        backMainButton.onClick.RemoveAllListeners();
+        nextLevelButton.onClick.RemoveAllListeners();
         if (mGameData.currentLevel < GameController._instance.mapRoot.levelBuilder.levelCount.Length)
         {
-            backMainButton.onClick.AddListener(() =>
+            nextLevelButton.onClick.AddListener(() =>
             {
                 if (_StarSetEnd)
                 {
-                    BackMainButton();
+                    NextLevelButton();
                 }
             });
 
         }
         else
         {
-            backMainButton.onClick.AddListener(GoHome);
+            nextLevelButton.onClick.AddListener(GoHome);
         }
 
 
@@ -779,13 +779,13 @@ public class UISettlement : BaseView
                 }
                 else
                 {
-                    float temp = mGameData.successStars - PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount;
-                    if (temp == 1)
+                    int newStars = mGameData.successStars - PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount;
+                    if (newStars == 1)
                     {
                         mGameData.awardStarCount++;
                         PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount = mGameData.successStars;
                     }
-                    else if (temp == 2)
+                    else if (newStars == 2)
                     {
                         mGameData.awardStarCount++;
                         PanelManager.instance.uiMain._LevelSelectPanel._AllLevelItems[i].starCount = mGameData.successStars - 1;

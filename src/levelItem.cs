@@ -2,7 +2,7 @@
  * Drives one level button on the level-select screen. Awake caches the lock and unlock children
  * and leaves the button disabled, so the button responds to clicks only after OpenLock enables it.
  * OnInit sets which star icons show. A click resets shared values in mGameData and loads the
- * level's map into the static str. It then reads the star thresholds and ball count from the
+ * level's map into the static levelStr. It then reads the star thresholds and ball count from the
  * level's battle JSON and starts play.
  */
 using UnityEngine;
@@ -15,7 +15,7 @@ public class levelItem : MonoBehaviour
     /// Holds the map data string of the most recently clicked level; it is static, so all level
     /// buttons share it.
     /// </summary>
-    public static string str = string.Empty;
+    public static string levelStr = string.Empty;
     private int _LevelID;
 
     public int LevelID
@@ -48,20 +48,20 @@ public class levelItem : MonoBehaviour
     }
     public UIMain _UImain;
     /// <summary>
-    /// id is the number of stars earned: 0 hides every icon, 1 shows only the first, 2 shows all
-    /// but the third, and 3 shows all. For id 2, stars needs at least three entries, and any other
-    /// id leaves the icons as they were.
+    /// starNum is the number of stars earned: 0 hides every icon, 1 shows only the first, 2 shows all
+    /// but the third, and 3 shows all. With 2, stars needs at least three entries, and any other
+    /// number leaves the icons as they were.
     /// </summary>
-    public void OnInit(int id)
+    public void OnInit(int starNum)
     {
-        if (id == 0)
+        if (starNum == 0)
         {
             for (int c = 0; c < stars.Length; c++)
             {
                 stars[c].SetActive(false);
             }
         }
-        else if (id == 1)
+        else if (starNum == 1)
         {
             for (int c = 0; c < stars.Length; c++)
             {
@@ -69,7 +69,7 @@ public class levelItem : MonoBehaviour
                 stars[0].SetActive(true);
             }
         }
-        else if (id == 2)
+        else if (starNum == 2)
         {
             for (int c = 0; c < stars.Length; c++)
             {
@@ -77,7 +77,7 @@ public class levelItem : MonoBehaviour
                 stars[2].SetActive(false);
             }
         }
-        else if (id == 3)
+        else if (starNum == 3)
         {
             for (int c = 0; c < stars.Length; c++)
             {
@@ -114,9 +114,9 @@ public class levelItem : MonoBehaviour
         // currentLevel has to be set here because the battle data lookup below builds its key from
         // it, for example "level7".
         mGameData.currentLevel = LevelID;
-        str = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + LevelID);
+        levelStr = GameController._instance.mapRoot.levelBuilder.GetLevelData("level" + LevelID);
 
-        GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(str);//改变显示地图
+        GameController._instance.mapRoot.levelBuilder.LoadLevelUsingStr(levelStr);//改变显示地图
 
         PanelManager.instance.uiBattle.ShowPreview();
 
