@@ -343,7 +343,7 @@ public class MapRoot : MonoBehaviour
                     {
                         _baseColliders[index].mSprite.sprite = diamondSprite;
 
-                        _baseColliders[index].mSprite.color = new Color(1, 1, 1, 1);
+                        _baseColliders[index].mSprite.color = Color.white;
                         chunkBase.isDiamond = true;//判断当前是不是钻石
                         i++;
                     }                    

@@ -408,9 +408,9 @@ public class UIMain:BaseView{
             SignVedioButton.spriteState = StartState;
             CheckButton.transition = Selectable.Transition.SpriteSwap;
             CheckButton.spriteState = StartState;
-            singImage.color = new Color(255f / 255, 255f / 255, 255f / 255, 1f);//透明度
-            signText[0].color = new Color(255f / 255, 255f / 255, 255f / 255, 1f);
-            signText[1].color = new Color(255f / 255, 255f / 255, 255f / 255, 1f);
+            singImage.color = Color.white;//透明度
+            signText[0].color = Color.white;
+            signText[1].color = Color.white;
         }
         else
         {

@@ -647,11 +647,11 @@ public class UISettlement : BaseView
 
         if (mGameData.awardStarCount >= 30)
         {
-            star1.color = new Color(1, 1, 1, 1);
+            star1.color = Color.white;
             star2.color = new Color(1, 1, 1, 0.5f);
             if (mGameData.awardStarCount >= 60)
             {
-                star2.color = new Color(1, 1, 1, 1);
+                star2.color = Color.white;
             }
             starSlider.value = mGameData.awardStarCount / 60f;
             totalStar.text = mGameData.awardStarCount + "/60";
@@ -683,11 +683,11 @@ public class UISettlement : BaseView
                 {
                     if (mGameData.awardStarCount >= 30)
                     {
-                        star1.color = new Color(1, 1, 1, 1);
+                        star1.color = Color.white;
                         star2.color = new Color(1, 1, 1, 0.5f);
                         if (mGameData.awardStarCount >= 60)
                         {
-                            star2.color = new Color(1, 1, 1, 1);
+                            star2.color = Color.white;
                         }
                         starSlider.value = mGameData.awardStarCount / 60f;
                         totalStar.text = mGameData.awardStarCount + "/60";
@@ -820,10 +820,10 @@ public class UISettlement : BaseView
                 {
                     starSlider.value = mGameData.awardStarCount / 60f;
                     totalStar.text = mGameData.awardStarCount + "/60";
-                    star1.color = new Color(1, 1, 1, 1);
+                    star1.color = Color.white;
                     if (mGameData.awardStarCount == 60)
                     {
-                        star2.color = new Color(1, 1, 1, 1);
+                        star2.color = Color.white;
                     }
                 }
                 if (mGameData.awardStarCount > 60)
